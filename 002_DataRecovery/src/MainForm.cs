@@ -11,6 +11,7 @@ using CommonLibrary.BaseForms;
 using CommonLibrary.Classes;
 using CommonLibrary.Forms;
 using CommonLibrary.Helpers;
+using Extractor.HardDrive;
 
 namespace DataRecovery
 {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using DataRecovery.Classes;
 using CommonLibrary;
 using CommonLibrary.Classes;
-using CommonLibrary.Classes.FileSystem;
 using CommonLibrary.Components.Steps;
 
 namespace DataRecovery.Steps

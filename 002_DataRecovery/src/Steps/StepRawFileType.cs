@@ -6,7 +6,7 @@ using CommonLibrary.Components.Explorer.Tree;
 using CommonLibrary.Components.Steps;
 using CommonLibrary.Helpers;
 using System.Drawing;
-using DataRecovery.Classes.Signatures;
+using static DataRecovery.Classes.Signatures;
 using CommonLibrary.Components;
 using CommonLibrary.Components.Explorer.Tree.NodeControls;
 using CommonLibrary.Classes;

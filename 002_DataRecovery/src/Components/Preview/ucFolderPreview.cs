@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using DataRecovery.Classes;
+using Extractor.HardDrive;
 
 namespace DataRecovery.Components.Preview
 {

@@ -42,6 +42,10 @@ namespace DataRecovery.Components.Preview
             this.pictureBox2 = new System.Windows.Forms.PictureBox();
             this.lblFolder = new System.Windows.Forms.Label();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
+            this.pnlButtons = new System.Windows.Forms.Panel();
+            this.btnRecovery = new System.Windows.Forms.Button();
+            this.btnHexView = new System.Windows.Forms.Button();
+            this.pnlButtons.SuspendLayout();
             this.tabControl1.SuspendLayout();
             this.tpPreview.SuspendLayout();
             this.tpProperties.SuspendLayout();
@@ -197,13 +201,44 @@ namespace DataRecovery.Components.Preview
             this.pictureBox1.TabIndex = 8;
             this.pictureBox1.TabStop = false;
             // 
+            // pnlButtons
+            // 
+            this.pnlButtons.Controls.Add(this.btnHexView);
+            this.pnlButtons.Controls.Add(this.btnRecovery);
+            this.pnlButtons.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.pnlButtons.Name = "pnlButtons";
+            this.pnlButtons.Size = new System.Drawing.Size(381, 32);
+            // 
+            // btnRecovery
+            // 
+            this.btnRecovery.Location = new System.Drawing.Point(3, 4);
+            this.btnRecovery.Name = "btnRecovery";
+            this.btnRecovery.Size = new System.Drawing.Size(90, 24);
+            this.btnRecovery.TabIndex = 5;
+            this.btnRecovery.Text = "Recover...";
+            this.btnRecovery.UseVisualStyleBackColor = true;
+            this.btnRecovery.Click += new System.EventHandler(this.btnRecovery_Click);
+            this.btnRecovery.Paint += new System.Windows.Forms.PaintEventHandler(this.btnRecovery_Paint);
+            // 
+            // btnHexView
+            // 
+            this.btnHexView.Location = new System.Drawing.Point(99, 4);
+            this.btnHexView.Name = "btnHexView";
+            this.btnHexView.Size = new System.Drawing.Size(90, 24);
+            this.btnHexView.TabIndex = 6;
+            this.btnHexView.Text = "Hex view...";
+            this.btnHexView.UseVisualStyleBackColor = true;
+            this.btnHexView.Click += new System.EventHandler(this.btnHexView_Click);
+            // 
             // ucPreview
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.tabControl1);
+            this.Controls.Add(this.pnlButtons);
             this.Name = "ucPreview";
             this.Size = new System.Drawing.Size(381, 524);
+            this.pnlButtons.ResumeLayout(false);
             this.tabControl1.ResumeLayout(false);
             this.tpPreview.ResumeLayout(false);
             this.tpProperties.ResumeLayout(false);
@@ -233,5 +268,8 @@ namespace DataRecovery.Components.Preview
         private System.Windows.Forms.PictureBox pictureBox2;
         private System.Windows.Forms.Label lblFolder;
         private System.Windows.Forms.PictureBox pictureBox1;
+        private System.Windows.Forms.Panel pnlButtons;
+        private System.Windows.Forms.Button btnRecovery;
+        private System.Windows.Forms.Button btnHexView;
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DataRecovery.Classes;
 using DataRecovery.HexViewer;
+using Extractor.HardDrive;
 
 namespace DataRecovery.Components.Preview
 {

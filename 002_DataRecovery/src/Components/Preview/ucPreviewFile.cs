@@ -7,6 +7,9 @@ using System.IO;
 using DataRecovery.Classes;
 using CommonLibrary.Components;
 using System.Threading;
+using Extractor.HardDrive;
+using CommonLibrary.Helpers;
+using LogLibrary;
 
 namespace DataRecovery.Components.Preview
 {
@@ -138,7 +141,7 @@ namespace DataRecovery.Components.Preview
                         if (fileSystemElement.SignatureID >= 0 && Signatures.SignaturesList.ContainsKey(fileSystemElement.SignatureID))
                         {
                             signature = Signatures.SignaturesList[fileSystemElement.SignatureID];
-                            switch (signature.extension.ToLower())
+                            switch ("." + signature.extension.ToLower())
                             {
                                 case ".bmp":
                                 case ".png":
@@ -182,7 +185,7 @@ namespace DataRecovery.Components.Preview
                 {
                     try
                     {
-                        switch (signature.extension.ToLower())
+                        switch ("." + signature.extension.ToLower())
                         {
                             case ".bmp":
                             case ".png":

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using DataRecovery.Classes;
+using CommonLibrary.Helpers;
 
 namespace DataRecovery.Components.Statistic
 {

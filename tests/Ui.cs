@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Runs test bodies on one STA thread, as Windows Forms wants, with the program's settings in
+    /// a fresh folder.
+    /// </summary>
+    public static class Ui
+    {
+        private static readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+        public static readonly string Home = Path.Combine(Path.GetTempPath(), "dr-tests-" + Guid.NewGuid().ToString("N"));
+
+        static Ui()
+        {
+            Directory.CreateDirectory(Home);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Home);
+            var thread = new Thread(() => { foreach (var action in queue.GetConsumingEnumerable()) action(); });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        public static void Run(Action body)
+        {
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                queue.Add(() =>
+                {
+                    try { body(); }
+                    catch (Exception exc) { error = exc; }
+                    finally
+                    {
+                        foreach (Form form in Application.OpenForms.Cast<Form>().ToArray()) form.Dispose();
+                        done.Set();
+                    }
+                });
+                done.Wait();
+            }
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>
+        /// Lets the message loop run until condition holds or the time is up.
+        /// </summary>
+        public static bool WaitFor(Func<bool> condition, int seconds = 20)
+        {
+            var end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end) return false;
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Calls handle on each modal form of type T that opens while action runs, then closes it.
+        /// </summary>
+        public static void OnDialog<T>(Action<T> handle, Action action) where T : Form
+        {
+            var handled = new System.Collections.Generic.HashSet<Form>();
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var form in Application.OpenForms.OfType<T>().ToArray())
+                {
+                    if (!form.Visible || !handled.Add(form)) continue;
+                    handle(form);
+                    if (!form.IsDisposed && form.Visible) form.Close();
+                }
+            };
+            timer.Start();
+            try { action(); }
+            finally { timer.Dispose(); }
+        }
+    }
+}
