@@ -1,7 +1,16 @@
 using System;
+using CommonLibrary.BaseClasses;
 
 namespace CommonLibrary.Classes
 {
+    public class TrialSettings : BaseSettings<TrialSettings>
+    {
+        /// <summary>
+        /// The date of the first run; the trial's days count from it.
+        /// </summary>
+        public DateTime FirstRun { get; set; }
+    }
+
     /// <summary>
     /// The terms of the trial.
     /// </summary>
@@ -10,22 +19,29 @@ namespace CommonLibrary.Classes
         /// <summary>
         /// The largest file the trial recovers, in bytes.
         /// </summary>
-        public static long ls
-        {
-            get { throw new NotImplementedException(); }
-        }
+        public const long ls = 1024 * 1024;
 
         /// <summary>
         /// The length of the trial, in days.
         /// </summary>
-        public static int ld
-        {
-            get { throw new NotImplementedException(); }
-        }
+        public const int ld = 30;
 
+        /// <summary>
+        /// Days left of the trial, counted from the first run, which is stored on first use. A
+        /// first run after today does not lengthen it.
+        /// </summary>
         public static int LeftDays
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                var settings = TrialSettings.GetSettings();
+                if (settings.FirstRun == default(DateTime))
+                {
+                    settings.FirstRun = DateTime.Today;
+                    settings.Save();
+                }
+                return Math.Min(ld, ld - (int)(DateTime.Today - settings.FirstRun.Date).TotalDays);
+            }
         }
     }
 }

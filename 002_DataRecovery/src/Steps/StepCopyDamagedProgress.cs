@@ -17,7 +17,6 @@ namespace DataRecovery.Steps
 
         public StepCopyDamagedProgress()
         {
-            throw new NotImplementedException();
         }
     }
 }

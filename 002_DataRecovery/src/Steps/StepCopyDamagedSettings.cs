@@ -18,7 +18,6 @@ namespace DataRecovery.Steps
 
         public StepCopyDamagedSettings()
         {
-            throw new NotImplementedException();
         }
     }
 }

@@ -15,7 +15,6 @@ namespace DataRecovery.Steps
 
         public StepLostFileDrives()
         {
-            throw new NotImplementedException();
         }
     }
 }

@@ -16,7 +16,6 @@ namespace DataRecovery.Steps
 
         public StepLostFileResult()
         {
-            throw new NotImplementedException();
         }
     }
 }

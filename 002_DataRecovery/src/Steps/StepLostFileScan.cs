@@ -15,7 +15,6 @@ namespace DataRecovery.Steps
 
         public StepLostFileScan()
         {
-            throw new NotImplementedException();
         }
     }
 }

@@ -15,7 +15,6 @@ namespace DataRecovery.Steps
 
         public StepRawFileScan()
         {
-            throw new NotImplementedException();
         }
     }
 }

@@ -14,7 +14,6 @@ namespace DataRecovery.Steps
 
         public StepWelcome()
         {
-            throw new NotImplementedException();
         }
     }
 }
