@@ -24,6 +24,8 @@ namespace Tests
         {
             Directory.CreateDirectory(Home);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Home);
+            // No test reaches the vendor: a closed port on this machine, unless a test starts the stand-in.
+            Environment.SetEnvironmentVariable("DATARECOVERY_SITE", "http://127.0.0.1:9");
             var thread = new Thread(() => { foreach (var action in queue.GetConsumingEnumerable()) action(); });
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
@@ -48,6 +50,26 @@ namespace Tests
                 done.Wait();
             }
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>
+        /// Starts the program's window as a user does: splash, then the trial dialog, closed with
+        /// Continue, then the welcome page.
+        /// </summary>
+        public static DataRecovery.MainForm StartMainForm()
+        {
+            DataRecovery.MainForm form = null;
+            OnDialog<DataRecovery.Forms.Trial.frmTrial>(f => f.Close(), () =>
+            {
+                form = new DataRecovery.MainForm();
+                form.Show();
+            });
+            return form;
+        }
+
+        public static void Next(DataRecovery.MainForm form)
+        {
+            form.Wizard.wizardControl.btnNext.PerformClick();
         }
 
         /// <summary>
