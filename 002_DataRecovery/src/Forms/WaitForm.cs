@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace DataRecovery.Forms
@@ -10,7 +11,13 @@ namespace DataRecovery.Forms
     {
         public WaitForm()
         {
-            throw new NotImplementedException();
+            Text = "DataRecovery";
+            FormBorderStyle = FormBorderStyle.FixedToolWindow;
+            StartPosition = FormStartPosition.CenterParent;
+            ClientSize = new Size(220, 60);
+            ShowInTaskbar = false;
+            ControlBox = false;
+            Controls.Add(new Label { Text = "Please wait...", Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter });
         }
     }
 }
