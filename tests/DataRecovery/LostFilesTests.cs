@@ -13,7 +13,7 @@ using DataRecovery.Forms.Recovery;
 using DataRecovery.Steps;
 using Xunit;
 
-namespace Tests.DataRecovery
+namespace Tests.LostFiles
 {
     public class LostFilesTests
     {
