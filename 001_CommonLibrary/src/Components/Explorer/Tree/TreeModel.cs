@@ -78,17 +78,22 @@ namespace CommonLibrary.Components.Explorer.Tree
     }
 
     /// <summary>
-    /// A node of the in-memory model.
+    /// A node of the in-memory model. Setting Parent adds the node to the parent's Nodes, and
+    /// adding it to Nodes sets its Parent.
     /// </summary>
     public class Node
     {
+        private Node parent;
+
         public Node()
         {
-            throw new NotImplementedException();
+            Text = "";
+            Nodes = new NodeCollection(this);
         }
 
         public Node(string text) : this()
         {
+            Text = text;
         }
 
         public string Text { get; set; }
@@ -96,7 +101,46 @@ namespace CommonLibrary.Components.Explorer.Tree
         public CheckState CheckState { get; set; }
         public object Tag { get; set; }
         public Collection<Node> Nodes { get; private set; }
-        public Node Parent { get; set; }
+
+        public Node Parent
+        {
+            get { return parent; }
+            set
+            {
+                if (value == parent) return;
+                if (parent != null) parent.Nodes.Remove(this);
+                if (value != null) value.Nodes.Add(this);
+            }
+        }
+
+        internal class NodeCollection : Collection<Node>
+        {
+            private readonly Node owner;
+
+            public NodeCollection(Node owner)
+            {
+                this.owner = owner;
+            }
+
+            protected override void InsertItem(int index, Node item)
+            {
+                if (item.parent != null && item.parent != owner) item.parent.Nodes.Remove(item);
+                item.parent = owner;
+                base.InsertItem(index, item);
+            }
+
+            protected override void RemoveItem(int index)
+            {
+                this[index].parent = null;
+                base.RemoveItem(index);
+            }
+
+            protected override void ClearItems()
+            {
+                foreach (Node node in this) node.parent = null;
+                base.ClearItems();
+            }
+        }
     }
 
     /// <summary>
@@ -106,14 +150,19 @@ namespace CommonLibrary.Components.Explorer.Tree
     {
         public Collection<Node> Nodes { get; private set; }
 
+        public TreeModel()
+        {
+            Nodes = new Node.NodeCollection(null);
+        }
+
         public IEnumerable GetChildren(TreePath treePath)
         {
-            throw new NotImplementedException();
+            return treePath.FullPath.Length == 0 ? Nodes : ((Node)treePath.LastNode).Nodes;
         }
 
         public bool IsLeaf(TreePath treePath)
         {
-            throw new NotImplementedException();
+            return ((Node)treePath.LastNode).Nodes.Count == 0;
         }
 
         public event EventHandler<TreeModelEventArgs> NodesChanged;
