@@ -33,6 +33,7 @@ namespace DataRecovery
         public StepImageBrowse stepImage;
         public StepLostFileScan stepFastScan;
         public StepRawFileScan stepFullScan;
+        public StepRawFileType stepRawType;
         public DataRecovery.Steps.StepLostFileResult stepResult;
         public CommonLibrary.Components.Steps.ucExplorerStep<CopyDamagedFileRecord> stepDamagedExplorer;
         public CommonLibrary.Components.Steps.ucTargetFolderStep stepDamagedTarget;
@@ -261,6 +262,11 @@ namespace DataRecovery
                 StepTitle = Strings.STEPRAWFILES_STEP2_TITLEDES,
                 StepBottomText = Strings.STEPRAWFILES_STEP2_BOTTOMTEXT
             };
+            stepRawType = new StepRawFileType
+            {
+                Name = "stepRawType",
+                StepTitle = Strings.STEPRAWFILES_STEP1_TITLEDES
+            };
 
             stepDamagedTarget = new CommonLibrary.Components.Steps.ucTargetFolderStep(false, false)
             {
@@ -298,7 +304,7 @@ namespace DataRecovery
             stepDrives.BeforeStepChange += StepDrives_BeforeStepChange;
             
             stepImage.BackStep = stepRegistration.Name;
-            stepImage.NextStep = stepFullScan.Name;
+            stepImage.NextStep = stepRawType.Name;
             stepImage.BeforeStepChange += StepImage_BeforeStepChange;
 
             stepFastScan.BackStep = stepDrives.Name;
@@ -307,8 +313,9 @@ namespace DataRecovery
 
             stepResult.BeforeStepChange +=StepResult_BeforeStepChange;
 
-            // The full scan has no page of its own to go back to, so Back leads to the results.
-            stepFullScan.BackStep = stepResult.Name;
+            // Every path to the full scan passes the file types page, whose Back its handlers set.
+            stepRawType.NextStep = stepFullScan.Name;
+            stepFullScan.BackStep = stepRawType.Name;
             stepFullScan.NextStep = stepResult.Name;
             stepFullScan.BeforeStepChange += StepFullScan_BeforeStepChange;
 
@@ -363,6 +370,7 @@ namespace DataRecovery
             Wizard.AddStep(stepFinish);
 
             Wizard.AddStep(stepFullScan);
+            Wizard.AddStep(stepRawType);
         }
 
         private void StepDamagedSettings_BeforeStepChange(CommonLibrary.Components.Steps.ucStep step, bool next, ref bool cancel)
@@ -382,6 +390,7 @@ namespace DataRecovery
                 if (System.IO.File.Exists(stepImage.fileName))
                 {
                     stepFullScan.drive = new ImageDrive(stepImage.fileName);
+                    stepRawType.BackStep = stepImage.Name;
                 }
                 else
                 {
@@ -431,7 +440,8 @@ namespace DataRecovery
             {
                 /*Запус полного сканирования*/
                 stepFullScan.drive = stepResult.selectedDrive;
-                stepResult.NextStep = stepFullScan.Name;
+                stepResult.NextStep = stepRawType.Name;
+                stepRawType.BackStep = stepResult.Name;
             }
             else
             {
@@ -464,7 +474,8 @@ namespace DataRecovery
                             break;
                         case ProgrammMode.RawRecovery:
                             stepFullScan.drive = drive;
-                            stepDrives.NextStep = stepFullScan.Name;
+                            stepDrives.NextStep = stepRawType.Name;
+                            stepRawType.BackStep = stepDrives.Name;
                             break;
                     }
 

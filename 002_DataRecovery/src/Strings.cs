@@ -32,6 +32,10 @@ namespace DataRecovery
 
         public const string STEPRAWFILES_STEP2_TITLEDES = "Full scan";
         public const string STEPRAWFILES_STEP2_BOTTOMTEXT = "The drive is searched for files by their signatures.";
+        public const string STEPRAWFILES_BTNSTART = "&Start";
+        public const string STEPRAWFILES_BTNSETTINGS = "S&ettings...";
+        public const string STEPRAWFILES_DONE = "The scan is done: {0} files found.";
+        public const string STEPRAWFILES_STEP1_TITLEDES = "Choose the types of the files to search for";
         public const string STEPRAWFILES_SETTINGS_TITLEDES = "Full scan settings";
         public const string STEPRAWFILES_SETTINGS_RB1 = "Check each sector for files";
         public const string STEPRAWFILES_SETTINGS_RB1DES = "Suits any disk. Finds every known file, but works slowly, as it looks for file signatures in each sector.";
