@@ -86,14 +86,41 @@ namespace Tests.LostFiles
             return form.stepResult;
         }
 
-        private static TreeNodeAdv Find(StepLostFileResult step, Func<LostFileResultNode, bool> match)
+        /// <summary>
+        /// Expands the tree breadth first, SUB excepted, until a node matches.
+        /// </summary>
+        private static LostFileResultNode Find(StepLostFileResult step, Func<LostFileResultNode, bool> match)
         {
-            foreach (var n in step.tree.AllNodes.ToList())
+            var queue = new System.Collections.Generic.Queue<object>(new[] { step.tree.AllNodes.First().Tag });
+            while (queue.Count > 0)
             {
-                var node = (LostFileResultNode)n.Tag;
-                if (!node.FileName.Equals("SUB", StringComparison.OrdinalIgnoreCase)) n.Expand();
+                var node = (LostFileResultNode)queue.Dequeue();
+                if (match(node)) return node;
+                if (Named("SUB")(node)) continue;
+                step.tree.FindNodeByTag(node).Expand();
+                foreach (var child in node.Nodes) queue.Enqueue(child);
             }
-            return step.tree.AllNodes.First(n => match((LostFileResultNode)n.Tag));
+            return null;
+        }
+
+        /// <summary>
+        /// Clicks the node's check box: the row is found by clicking rows past their controls.
+        /// </summary>
+        private static void Check(StepLostFileResult step, LostFileResultNode node)
+        {
+            var level = 0;
+            for (var p = node.Parent; p != null; p = p.Parent) level++;
+            for (var row = 0; ; row++)
+            {
+                Click(step.tree, row, 2000);
+                if (step.tree.SelectedNode.Tag == node) { Click(step.tree, row, (level + 1) * 16 + 5); return; }
+            }
+        }
+
+        private static void Click(TreeExplorer tree, int row, int x)
+        {
+            typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, row * tree.RowHeight + tree.RowHeight / 2, 0) });
         }
 
         private static Func<LostFileResultNode, bool> Named(string name)
@@ -110,8 +137,8 @@ namespace Tests.LostFiles
                 var root = (LostFileResultNode)step.tree.AllNodes.First().Tag;
                 Assert.Null(root.Parent);
                 Assert.NotEmpty(root.Nodes);
-                Find(step, Named("DCIM"));
-                step.tree.SelectedNode = Find(step, Named("pic.png"));
+                Assert.NotNull(Find(step, Named("DCIM")));
+                step.tree.SelectedNode = step.tree.FindNodeByTag(Find(step, Named("pic.png")));
                 Assert.True(Ui.WaitFor(() => Descendants(step.preview).OfType<PictureBox>().Any(p => p.Image != null && p.Image.Width == 40)));
             });
         }
@@ -127,11 +154,12 @@ namespace Tests.LostFiles
             Ui.Run(() =>
             {
                 var step = OpenResults(Ui.StartMainForm());
-                var dcim = (LostFileResultNode)Find(step, Named("DCIM")).Tag;
-                var pic = (LostFileResultNode)Find(step, Named("pic.png")).Tag;
-                Check(step, dcim, CheckState.Checked);
+                var dcim = Find(step, Named("DCIM"));
+                var pic = Find(step, Named("pic.png"));
+                Check(step, dcim);
+                Assert.Equal(4, dcim.Nodes.Count);
                 Assert.All(dcim.Nodes, n => Assert.Equal(CheckState.Checked, n.CheckState));
-                Check(step, pic, CheckState.Unchecked);
+                Check(step, pic);
                 Assert.Equal(CheckState.Indeterminate, dcim.CheckState);
                 Assert.Equal(CheckState.Indeterminate, dcim.Parent.CheckState);
 
@@ -142,7 +170,7 @@ namespace Tests.LostFiles
                 Ui.OnDialog<frmRecoveryPath>(f => f.AcceptButton.PerformClick(), () =>
                     Ui.OnDialog<frmRecovery>(f =>
                     {
-                        Assert.True(Ui.WaitFor(() => f.lbResult.Items.Count == 3));
+                        Assert.True(Ui.WaitFor(() => f.Controls.OfType<Button>().Single().Text == "Close"));
                         report = f.lbResult.Items.Cast<string>().ToArray();
                     }, () => step.btnRecover.PerformClick()));
                 var written = Directory.GetFiles(target, "*", SearchOption.AllDirectories);
@@ -151,12 +179,6 @@ namespace Tests.LostFiles
                 Assert.Contains(written, f => f.EndsWith(Path.Combine("SUB", "sub.png"), StringComparison.OrdinalIgnoreCase));
                 Assert.Contains(report, l => l.ToLower().Contains("big.bin") && l.Contains("not recovered"));
             });
-        }
-
-        private static void Check(StepLostFileResult step, LostFileResultNode node, CheckState state)
-        {
-            node.CheckState = state;
-            step.model.ChangeNodeCheck(node);
         }
     }
 }
