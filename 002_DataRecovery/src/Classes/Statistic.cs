@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Extractor.HardDrive;
 
 namespace DataRecovery.Classes
@@ -23,14 +24,40 @@ namespace DataRecovery.Classes
         public int maxDeletedCount;
         public long maxDeletedSize;
 
+        private readonly Dictionary<string, StatisticExt> exts = new Dictionary<string, StatisticExt>();
+
         public Statistic(FileSystem fileSystem)
         {
-            throw new NotImplementedException();
+            foreach (var e in fileSystem.GetFileSystemElements().Values.Where(x => x.IsFile))
+            {
+                StatisticExt s;
+                if (!exts.TryGetValue(e.Extension, out s)) exts[e.Extension] = s = new StatisticExt { ext = e.Extension };
+                if (e.IsDeleted)
+                {
+                    s.countDeleted++;
+                    s.sizeDeleted += e.Size;
+                }
+                else
+                {
+                    s.countExists++;
+                    s.sizeExists += e.Size;
+                }
+            }
+            foreach (var s in exts.Values)
+            {
+                maxExistsCount = Math.Max(maxExistsCount, s.countExists);
+                maxExistsSize = Math.Max(maxExistsSize, s.sizeExists);
+                maxDeletedCount = Math.Max(maxDeletedCount, s.countDeleted);
+                maxDeletedSize = Math.Max(maxDeletedSize, s.sizeDeleted);
+            }
         }
 
+        /// <summary>
+        /// One row per extension, in the order of the extensions.
+        /// </summary>
         public List<StatisticExt> GetStatistic()
         {
-            throw new NotImplementedException();
+            return exts.Values.OrderBy(s => s.ext).ToList();
         }
     }
 }

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using CommonLibrary.Helpers;
+using LogLibrary;
 
 namespace Extractor.HardDrive
 {
@@ -15,14 +18,33 @@ namespace Extractor.HardDrive
         public ulong Size { get; protected set; }
         public int BytesPerSector { get; protected set; } = 512;
 
+        private readonly string path;
+        private readonly int partition;
+
+        protected Drive(string path, ulong offset, ulong size, int partition)
+        {
+            this.path = path;
+            this.partition = partition;
+            StartingOffset = offset;
+            Size = size;
+            try
+            {
+                // A FAT boot sector says its sector size; other disks keep 512.
+                var boot = FileSystem.ReadAt(path, (long)offset, 512);
+                int bps = boot[11] | boot[12] << 8;
+                if ((boot[0] == 0xEB || boot[0] == 0xE9) && bps >= 512 && bps <= 4096 && (bps & (bps - 1)) == 0) BytesPerSector = bps;
+            }
+            catch (Exception exc) { Log.Write(exc); }
+        }
+
         public string GetPath()
         {
-            throw new NotImplementedException();
+            return path;
         }
 
         public string GetDriveName()
         {
-            throw new NotImplementedException();
+            return string.Format(partition > 0 ? "{0}, partition {1} ({2})" : "{0} ({2})", Path.GetFileName(path), partition, Utils.SizeToStr((long)Size));
         }
 
         /// <summary>
@@ -30,7 +52,29 @@ namespace Extractor.HardDrive
         /// </summary>
         public static List<Drive> GetDrives()
         {
-            throw new NotImplementedException();
+            var drives = new List<Drive>();
+            var disks = (Environment.GetEnvironmentVariable("DATARECOVERY_DISKS") ?? "").Split(new[] { Path.PathSeparator }, StringSplitOptions.RemoveEmptyEntries);
+            foreach (var disk in disks)
+            {
+                try
+                {
+                    long length = new FileInfo(disk).Length;
+                    var mbr = FileSystem.ReadAt(disk, 0, 512);
+                    var parts = new List<Drive>();
+                    bool table = mbr[510] == 0x55 && mbr[511] == 0xAA;
+                    for (int i = 0; i < 4; i++)
+                    {
+                        int e = 446 + 16 * i;
+                        long lba = BitConverter.ToUInt32(mbr, e + 8), count = BitConverter.ToUInt32(mbr, e + 12);
+                        table &= (mbr[e] & 0x7F) == 0;
+                        if (mbr[e + 4] != 0 && lba > 0 && count > 0 && (lba + count) * 512 <= length)
+                            parts.Add(new Drive(disk, (ulong)lba * 512, (ulong)count * 512, i + 1));
+                    }
+                    drives.AddRange(table && parts.Count > 0 ? parts : new List<Drive> { new Drive(disk, 0, (ulong)length, 0) });
+                }
+                catch (Exception exc) { Log.Write(exc); }
+            }
+            return drives;
         }
     }
 
@@ -39,9 +83,9 @@ namespace Extractor.HardDrive
     /// </summary>
     public class ImageDrive : Drive
     {
-        public ImageDrive(string file)
+        public ImageDrive(string file) : base(file, 0, (ulong)new FileInfo(file).Length, 0)
         {
-            throw new NotImplementedException();
+            fileSystem = FileSystem.GetFileSystem(file, 0, (long)Size, false);
         }
     }
 }

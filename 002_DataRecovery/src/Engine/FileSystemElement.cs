@@ -20,5 +20,10 @@ namespace Extractor.HardDrive
         public long TotalFiles { get; set; }
         public long TotalDeletedFiles { get; set; }
         public int SignatureID { get; set; } = -1;
+        /// <summary>
+        /// First cluster of a FAT entry; byte offset in the volume of a file the full scan found.
+        /// </summary>
+        internal long Cluster;
+        internal long Offset = -1;
     }
 }
