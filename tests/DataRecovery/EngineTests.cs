@@ -8,6 +8,8 @@ using System.Linq;
 using DataRecovery.Classes;
 using Extractor.HardDrive;
 using Xunit;
+using MainForm = DataRecovery.MainForm;
+using Settings = DataRecovery.Settings;
 
 namespace Tests
 {
@@ -65,8 +67,8 @@ namespace Tests
         {
             Ui.Run(() =>
             {
-                DataRecovery.Settings.GetSettings().IsShowSplash = false;
-                using (new DataRecovery.MainForm())
+                Settings.GetSettings().IsShowSplash = false;
+                using (new MainForm())
                 {
                     var types = Signatures.SignaturesList.Values.Select(s => s.extension).ToList();
                     Assert.Subset(new HashSet<string>(types), new HashSet<string> { "jpg", "png", "gif", "bmp", "tif", "avi", "mov", "mp4" });
@@ -129,7 +131,7 @@ namespace Tests
             {
                 var pictures = new[] { Picture("a.jpg", ImageFormat.Jpeg, 70), Picture("b.png", ImageFormat.Png, 50), Picture("c.gif", ImageFormat.Gif, 40), Picture("d.bmp", ImageFormat.Bmp, 30) };
                 var image = Disk("truncate -s 34M $i; mkfs.vfat -F 32 -s 1 $i; mcopy -i $i a.jpg b.png c.gif d.bmp ::/; mkfs.vfat -F 32 -s 1 $i");
-                DataRecovery.Settings.GetSettings().FullScanSectors = false;
+                Settings.GetSettings().FullScanSectors = false;
                 SignaturesHelper.Init(null);
                 var fs = new ImageDrive(image).fileSystem;
                 Assert.IsNotType<UnknownFS>(fs);
@@ -156,10 +158,10 @@ namespace Tests
                 var image = Disk("truncate -s 20M $i; mkfs.vfat -F 16 -s 8 $i; head -c 1024 /dev/zero > x; cat b.png >> x; mcopy -i $i x ::/; mdel -i $i ::/x");
                 SignaturesHelper.Init(Signatures.SignaturesList.Values.Where(s => s.extension == "png").ToDictionary(s => s.ID));
                 var fs = FileSystem.GetFileSystem(image, 0, new FileInfo(image).Length, false);
-                DataRecovery.Settings.GetSettings().FullScanSectors = false;
+                Settings.GetSettings().FullScanSectors = false;
                 fs.FullScan();
                 Assert.Empty(fs.GetFileSystemElement(FileSystem.RawDirectoryID).Files);
-                DataRecovery.Settings.GetSettings().FullScanSectors = true;
+                Settings.GetSettings().FullScanSectors = true;
                 fs.FullScan();
                 var found = fs.GetFileSystemElement(fs.GetFileSystemElement(FileSystem.RawDirectoryID).Files.Single());
                 Assert.Equal(png, Recover(fs, found));
@@ -174,7 +176,7 @@ namespace Tests
                 var jpg = Picture("a.jpg", ImageFormat.Jpeg, 30);
                 var image = Disk("head -c 3000 /dev/urandom > $i; head -c 72 /dev/zero >> $i; cat a.jpg >> $i; head -c 5000 /dev/urandom >> $i");
                 SignaturesHelper.Init(null);
-                DataRecovery.Settings.GetSettings().FullScanSectors = false;
+                Settings.GetSettings().FullScanSectors = false;
                 var fs = new ImageDrive(image).fileSystem;
                 Assert.IsType<UnknownFS>(fs);
                 fs.FullScan();
