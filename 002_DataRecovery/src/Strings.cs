@@ -14,6 +14,17 @@ namespace DataRecovery
         public const string STEPREGISTRATION_TITLE = "Registration";
         public const string STEPREGISTRATION_BTNACTIVATE = "&Activate...";
 
+        public const string FORMTRIAL_BTNBUY = "&Buy";
+        public const string FORMTRIAL_BTNCONTINUE = "&Continue";
+
+        public const string STEPWELCOME_TITLE = "What do you want to do?";
+        public const string STEPWELCOME_BOTTOMTEXT = "Choose a job and press Next.";
+        public const string STEPWELCOME_ACT1_TITLE = "Recover lost and deleted files";
+        public const string STEPWELCOME_ACT1_DES = "Quickly finds deleted files and the files of lost folders on a drive.";
+        public const string STEPWELCOME_ACT2_TITLE = "Full scan of a drive";
+        public const string STEPWELCOME_ACT2_DES = "Searches the whole drive for files by their signatures, even on a formatted or damaged drive.";
+        public const string STEPWELCOME_ACT3_DES = "Searches a disk image file for files by their signatures.";
+        public const string STEPWELCOME_ACT4_DES = "Copies files from a drive with unreadable blocks, reading what can be read.";
         public const string STEPWELCOME_ACT3_TITLE = "Recover files from a disk image";
         public const string STEPWELCOME_ACT4_TITLE = "Copy files from a damaged drive";
 
