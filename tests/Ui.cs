@@ -56,18 +56,18 @@ namespace Tests
         /// Starts the program's window as a user does: splash, then the trial dialog, closed with
         /// Continue, then the welcome page.
         /// </summary>
-        public static DataRecovery.MainForm StartMainForm()
+        public static global::DataRecovery.MainForm StartMainForm()
         {
-            DataRecovery.MainForm form = null;
-            OnDialog<DataRecovery.Forms.Trial.frmTrial>(f => f.Close(), () =>
+            global::DataRecovery.MainForm form = null;
+            OnDialog<global::DataRecovery.Forms.Trial.frmTrial>(f => f.Close(), () =>
             {
-                form = new DataRecovery.MainForm();
+                form = new global::DataRecovery.MainForm();
                 form.Show();
             });
             return form;
         }
 
-        public static void Next(DataRecovery.MainForm form)
+        public static void Next(global::DataRecovery.MainForm form)
         {
             form.Wizard.wizardControl.btnNext.PerformClick();
         }
