@@ -26,7 +26,9 @@ namespace DataRecovery.Splash
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
+            Application.DoEvents();
             Refresh();
+            var shown = Environment.TickCount;
             try
             {
                 mainForm.CreateSignatureList();
@@ -34,6 +36,8 @@ namespace DataRecovery.Splash
             }
             finally
             {
+                // Stays at least a second, so that it can be seen.
+                System.Threading.Thread.Sleep(Math.Max(0, 1000 - (Environment.TickCount - shown)));
                 Close();
             }
         }
