@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using CommonLibrary.Classes;
 using CommonLibrary.Forms;
@@ -42,11 +43,9 @@ namespace Tests.DataRecovery
         private static NewVersionForm StartAndCheck()
         {
             var form = Ui.StartMainForm();
-            var worker = (BackgroundWorker)typeof(MainForm).GetField("checkForUpdates", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+            var worker = (BackgroundWorker)typeof(MainForm).GetField("checkForUpdates", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
             Assert.True(Ui.WaitFor(() => !worker.IsBusy));
-            var found = Application.OpenForms.OfType<NewVersionForm>().FirstOrDefault();
-            form.Dispose();
-            return found;
+            return Application.OpenForms.OfType<NewVersionForm>().FirstOrDefault();
         }
 
         private static T Find<T>(Control parent, string name) where T : Control
