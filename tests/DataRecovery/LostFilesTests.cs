@@ -70,6 +70,7 @@ namespace Tests.LostFiles
         private static StepLostFileResult OpenResults(MainForm form)
         {
             Environment.SetEnvironmentVariable("DATARECOVERY_DISKS", Image);
+            global::CommonLibrary.Classes.TrialSettings.GetSettings().FirstRun = DateTime.Today;
             MainForm.ProgrammMode = ProgrammMode.LostRecovery;
             Ui.Next(form);
             Ui.Next(form);

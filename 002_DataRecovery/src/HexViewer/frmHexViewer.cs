@@ -23,6 +23,14 @@ namespace DataRecovery.HexViewer
             ClientSize = new Size(620, 480);
             StartPosition = FormStartPosition.CenterParent;
             ShowInTaskbar = false;
+            KeyPreview = true;
+            KeyDown += (s, e) =>
+            {
+                if (e.KeyCode == Keys.Escape)
+                {
+                    Close();
+                }
+            };
             hexBox = new HexBox { Dock = DockStyle.Fill };
             Controls.Add(hexBox);
             if (element != null)

@@ -52,7 +52,7 @@ namespace DataRecovery.Steps
             tabs.TabPages.Add("Statistics");
             tabs.TabPages[0].Controls.Add(preview);
             tabs.TabPages[1].Controls.Add(statistic);
-            var split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 340 };
+            var split = new SplitContainer { Size = new System.Drawing.Size(860, 460), SplitterDistance = 420, Dock = DockStyle.Fill };
             split.Panel1.Controls.Add(tree);
             split.Panel2.Controls.Add(tabs);
 
