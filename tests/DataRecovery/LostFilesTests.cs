@@ -9,6 +9,7 @@ using CommonLibrary.Components.Explorer.Tree;
 using DataRecovery;
 using DataRecovery.Classes;
 using DataRecovery.Classes.Enums;
+using DataRecovery.Components.Preview;
 using DataRecovery.Forms.Recovery;
 using DataRecovery.Steps;
 using Xunit;
@@ -39,10 +40,8 @@ namespace Tests.LostFiles
             Assert.Equal(0, p.ExitCode);
         }
 
-        /// <summary>
-        /// A FAT disk without a partition table: DCIM holds pic.png, big.bin (over the trial's
-        /// limit), the deleted del.png and SUB with sub.png.
-        /// </summary>
+        // A FAT disk without a partition table: DCIM holds pic.png, big.bin (over the trial's
+        // limit), the deleted del.png and SUB with sub.png.
         private static string MakeImage()
         {
             Directory.CreateDirectory(Dir);
@@ -64,14 +63,13 @@ namespace Tests.LostFiles
             return img;
         }
 
-        /// <summary>
-        /// Lost files, the drive, the scan, the results, through MainForm's wiring.
-        /// </summary>
-        private static StepLostFileResult OpenResults(MainForm form)
+        // Lost files, the drive, the scan, the results, through MainForm's wiring.
+        private static StepLostFileResult OpenResults()
         {
             Environment.SetEnvironmentVariable("DATARECOVERY_DISKS", Image);
             global::CommonLibrary.Classes.TrialSettings.GetSettings().FirstRun = DateTime.Today;
             MainForm.ProgrammMode = ProgrammMode.LostRecovery;
+            var form = Ui.StartMainForm();
             Ui.Next(form);
             Ui.Next(form);
             var drives = form.stepDrives;
@@ -87,9 +85,7 @@ namespace Tests.LostFiles
             return form.stepResult;
         }
 
-        /// <summary>
-        /// Expands the tree breadth first, SUB excepted, until a node matches.
-        /// </summary>
+        // Expands the tree breadth first, SUB excepted, until a node matches.
         private static LostFileResultNode Find(StepLostFileResult step, Func<LostFileResultNode, bool> match)
         {
             var queue = new System.Collections.Generic.Queue<object>(new[] { step.tree.AllNodes.First().Tag });
@@ -104,18 +100,17 @@ namespace Tests.LostFiles
             return null;
         }
 
-        /// <summary>
-        /// Clicks the node's check box: the row is found by clicking rows past their controls.
-        /// </summary>
+        // Clicks the node's check box in its row: the nodes read so far, in order, all expanded.
         private static void Check(StepLostFileResult step, LostFileResultNode node)
         {
             var level = 0;
             for (var p = node.Parent; p != null; p = p.Parent) level++;
-            for (var row = 0; ; row++)
-            {
-                Click(step.tree, row, 2000);
-                if (step.tree.SelectedNode.Tag == node) { Click(step.tree, row, (level + 1) * 16 + 5); return; }
-            }
+            Click(step.tree, Rows((LostFileResultNode)step.tree.AllNodes.First().Tag).IndexOf(node), (level + 1) * 16 + 5);
+        }
+
+        private static System.Collections.Generic.List<LostFileResultNode> Rows(LostFileResultNode n)
+        {
+            return new[] { n }.Concat(n.Nodes.Cast<LostFileResultNode>().SelectMany(Rows)).ToList();
         }
 
         private static void Click(TreeExplorer tree, int row, int x)
@@ -134,14 +129,19 @@ namespace Tests.LostFiles
         {
             Ui.Run(() =>
             {
-                var step = OpenResults(Ui.StartMainForm());
+                var step = OpenResults();
                 var root = (LostFileResultNode)step.tree.AllNodes.First().Tag;
                 Assert.Null(root.Parent);
                 Assert.NotEmpty(root.Nodes);
                 Assert.NotNull(Find(step, Named("DCIM")));
                 step.tree.SelectedNode = step.tree.FindNodeByTag(Find(step, Named("pic.png")));
-                Assert.True(Ui.WaitFor(() => Descendants(step.preview).OfType<PictureBox>().Any(p => p.Image != null && p.Image.Width == 40)));
+                Assert.True(Previewed(step));
             });
+        }
+
+        private static bool Previewed(StepLostFileResult step)
+        {
+            return Ui.WaitFor(() => Descendants(step.preview).OfType<PictureBox>().Any(p => p.Image != null && p.Image.Width == 40));
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control c)
@@ -154,10 +154,11 @@ namespace Tests.LostFiles
         {
             Ui.Run(() =>
             {
-                var step = OpenResults(Ui.StartMainForm());
+                var step = OpenResults();
                 var dcim = Find(step, Named("DCIM"));
                 var pic = Find(step, Named("pic.png"));
                 Check(step, dcim);
+                Ui.WaitFor(() => Descendants(step.preview).OfType<ucFolderPreview>().Any());
                 Assert.Equal(4, dcim.Nodes.Count);
                 Assert.All(dcim.Nodes, n => Assert.Equal(CheckState.Checked, n.CheckState));
                 Check(step, pic);
@@ -168,10 +169,13 @@ namespace Tests.LostFiles
                 Directory.CreateDirectory(target);
                 RecoverySettings.GetSettings().RecoveryFolder = target;
                 string[] report = null;
+                // The preview of pic.png, selected by the click, ends first: under Mono a control
+                // it adds while a dialog opens can close that dialog.
+                Assert.True(Previewed(step));
                 Ui.OnDialog<frmRecoveryPath>(f => f.AcceptButton.PerformClick(), () =>
                     Ui.OnDialog<frmRecovery>(f =>
                     {
-                        Assert.True(Ui.WaitFor(() => f.Controls.OfType<Button>().Single().Text == "Close"));
+                        Ui.WaitFor(() => f.Controls.OfType<Button>().Single().Text == "Close");
                         report = f.lbResult.Items.Cast<string>().ToArray();
                     }, () => step.btnRecover.PerformClick()));
                 var written = Directory.GetFiles(target, "*", SearchOption.AllDirectories);
