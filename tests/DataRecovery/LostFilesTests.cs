@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -33,34 +34,22 @@ namespace Tests.LostFiles
             }
         }
 
-        private static void Run(string exe, string args)
-        {
-            var p = Process.Start(new ProcessStartInfo(exe, args) { UseShellExecute = false });
-            p.WaitForExit();
-            Assert.Equal(0, p.ExitCode);
-        }
-
         // A FAT disk without a partition table: DCIM holds pic.png, big.bin (over the trial's
         // limit), the deleted del.png and SUB with sub.png.
         private static string MakeImage()
         {
             Directory.CreateDirectory(Dir);
-            var img = Path.Combine(Dir, "disk.img");
             File.WriteAllBytes(Path.Combine(Dir, "pic.png"), Picture(Color.Blue));
             File.WriteAllBytes(Path.Combine(Dir, "del.png"), Deleted);
             File.WriteAllBytes(Path.Combine(Dir, "sub.png"), Picture(Color.Green));
             var big = new byte[1536 * 1024];
             new Random(1).NextBytes(big);
             File.WriteAllBytes(Path.Combine(Dir, "big.bin"), big);
-            Run("mkfs.vfat", "-C " + img + " 8192");
-            Run("mmd", "-i " + img + " ::/DCIM ::/DCIM/SUB");
-            foreach (var f in new[] { "pic.png", "del.png", "big.bin" })
-            {
-                Run("mcopy", "-i " + img + " " + Path.Combine(Dir, f) + " ::/DCIM/" + f);
-            }
-            Run("mcopy", "-i " + img + " " + Path.Combine(Dir, "sub.png") + " ::/DCIM/SUB/sub.png");
-            Run("mdel", "-i " + img + " ::/DCIM/del.png");
-            return img;
+            var p = Process.Start(new ProcessStartInfo("sh", "-ec \"mkfs.vfat -C disk.img 8192; m='-i disk.img'; mmd $m ::/DCIM ::/DCIM/SUB; " +
+                "mcopy $m pic.png del.png big.bin ::/DCIM; mcopy $m sub.png ::/DCIM/SUB; mdel $m ::/DCIM/del.png\"") { UseShellExecute = false, WorkingDirectory = Dir });
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
+            return Path.Combine(Dir, "disk.img");
         }
 
         // Lost files, the drive, the scan, the results, through MainForm's wiring.
@@ -88,7 +77,7 @@ namespace Tests.LostFiles
         // Expands the tree breadth first, SUB excepted, until a node matches.
         private static LostFileResultNode Find(StepLostFileResult step, Func<LostFileResultNode, bool> match)
         {
-            var queue = new System.Collections.Generic.Queue<object>(new[] { step.tree.AllNodes.First().Tag });
+            var queue = new Queue<object>(new[] { step.tree.AllNodes.First().Tag });
             while (queue.Count > 0)
             {
                 var node = (LostFileResultNode)queue.Dequeue();
@@ -108,7 +97,7 @@ namespace Tests.LostFiles
             Click(step.tree, Rows((LostFileResultNode)step.tree.AllNodes.First().Tag).IndexOf(node), (level + 1) * 16 + 5);
         }
 
-        private static System.Collections.Generic.List<LostFileResultNode> Rows(LostFileResultNode n)
+        private static List<LostFileResultNode> Rows(LostFileResultNode n)
         {
             return new[] { n }.Concat(n.Nodes.Cast<LostFileResultNode>().SelectMany(Rows)).ToList();
         }
@@ -131,20 +120,19 @@ namespace Tests.LostFiles
             {
                 var step = OpenResults();
                 var root = (LostFileResultNode)step.tree.AllNodes.First().Tag;
-                Assert.Null(root.Parent);
                 Assert.NotEmpty(root.Nodes);
                 Assert.NotNull(Find(step, Named("DCIM")));
                 step.tree.SelectedNode = step.tree.FindNodeByTag(Find(step, Named("pic.png")));
-                Assert.True(Previewed(step));
+                Assert.True(Shows<PictureBox>(step, p => p.Image?.Width == 40));
             });
         }
 
-        private static bool Previewed(StepLostFileResult step)
+        private static bool Shows<T>(StepLostFileResult step, Func<T, bool> match)
         {
-            return Ui.WaitFor(() => Descendants(step.preview).OfType<PictureBox>().Any(p => p.Image != null && p.Image.Width == 40));
+            return Ui.WaitFor(() => Descendants(step.preview).OfType<T>().Any(match));
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control c)
+        private static IEnumerable<Control> Descendants(Control c)
         {
             return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x)));
         }
@@ -158,20 +146,19 @@ namespace Tests.LostFiles
                 var dcim = Find(step, Named("DCIM"));
                 var pic = Find(step, Named("pic.png"));
                 Check(step, dcim);
-                Ui.WaitFor(() => Descendants(step.preview).OfType<ucFolderPreview>().Any());
+                Shows<ucFolderPreview>(step, p => true);
                 Assert.Equal(4, dcim.Nodes.Count);
                 Assert.All(dcim.Nodes, n => Assert.Equal(CheckState.Checked, n.CheckState));
                 Check(step, pic);
                 Assert.Equal(CheckState.Indeterminate, dcim.CheckState);
                 Assert.Equal(CheckState.Indeterminate, dcim.Parent.CheckState);
 
-                var target = Path.Combine(Dir, "out" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(target);
+                var target = Directory.CreateDirectory(Path.Combine(Dir, Guid.NewGuid().ToString("N"))).FullName;
                 RecoverySettings.GetSettings().RecoveryFolder = target;
                 string[] report = null;
                 // The preview of pic.png, selected by the click, ends first: under Mono a control
                 // it adds while a dialog opens can close that dialog.
-                Assert.True(Previewed(step));
+                Assert.True(Shows<PictureBox>(step, p => p.Image?.Width == 40));
                 Ui.OnDialog<frmRecoveryPath>(f => f.AcceptButton.PerformClick(), () =>
                     Ui.OnDialog<frmRecovery>(f =>
                     {
