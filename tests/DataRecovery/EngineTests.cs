@@ -8,7 +8,6 @@ using System.Linq;
 using DataRecovery.Classes;
 using Extractor.HardDrive;
 using Xunit;
-using MainForm = DataRecovery.MainForm;
 using Settings = DataRecovery.Settings;
 
 namespace Tests
@@ -67,15 +66,12 @@ namespace Tests
         {
             Ui.Run(() =>
             {
-                Settings.GetSettings().IsShowSplash = false;
-                using (new MainForm())
-                {
-                    var types = Signatures.SignaturesList.Values.Select(s => s.extension).ToList();
-                    Assert.Subset(new HashSet<string>(types), new HashSet<string> { "jpg", "png", "gif", "bmp", "tif", "avi", "mov", "mp4" });
-                    var jpg = SignatureTypeDetect.GetFileType(new MemoryStream(Picture("a.jpg", ImageFormat.Jpeg, 8)), null);
-                    Assert.Equal("jpg", jpg.extension);
-                    Assert.Equal(-1, SignatureTypeDetect.GetFileType(new MemoryStream(new byte[100]), null).ID);
-                }
+                Ui.StartMainForm();
+                var types = Signatures.SignaturesList.Values.Select(s => s.extension).ToList();
+                Assert.Subset(new HashSet<string>(types), new HashSet<string> { "jpg", "png", "gif", "bmp", "tif", "avi", "mov", "mp4" });
+                var jpg = SignatureTypeDetect.GetFileType(new MemoryStream(Picture("a.jpg", ImageFormat.Jpeg, 8)), null);
+                Assert.Equal("jpg", jpg.extension);
+                Assert.Equal(-1, SignatureTypeDetect.GetFileType(new MemoryStream(new byte[100]), null).ID);
             });
         }
 
