@@ -44,6 +44,12 @@ namespace DataRecovery
         public const string STEPCOPYDAMAGED_STEP2_TITLEDES = "Choose the folder to copy into.";
         public const string STEPCOPYDAMAGED_STEP3_TITLEDES = "Choose how unreadable blocks are handled.";
         public const string STEPCOPYDAMAGED_STEP4_TITLEDES = "Copying files.";
+        public const string STEPCOPYDAMAGED_PRESETS = "Fast: no retries, skips 16 blocks after a bad one|Normal: 3 retries|Careful: 10 retries, skips one block at a time";
+        public const string STEPCOPYDAMAGED_RETRY = "Retries of a block that fails to read:";
+        public const string STEPCOPYDAMAGED_PAUSE = "Pause between retries (ms):";
+        public const string STEPCOPYDAMAGED_SKIP = "Blocks skipped (written as zeros) after the last retry:";
+        public const string STEPCOPYDAMAGED_COLUMNS = "File|Status|Copied|Bad blocks|Error";
+        public const string STEPCOPYDAMAGED_STATUS = "Waiting|Copying|Done|Done with errors|Failed";
 
         public const string PREVIEW_TABPREVIEW = "Preview";
         public const string PREVIEW_TABPROPERTIES = "Properties";

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using CommonLibrary.BaseClasses;
@@ -15,9 +16,75 @@ namespace CommonLibrary.Components.Steps
     /// </summary>
     public class ucTargetFolderStep : ucStep
     {
+        public readonly TextBox tbFolder;
+        public readonly Button btnBrowse;
+        private readonly bool allowEmpty, createMissing;
+
         public ucTargetFolderStep(bool allowEmpty, bool createMissing)
         {
-            throw new NotImplementedException();
+            this.allowEmpty = allowEmpty;
+            this.createMissing = createMissing;
+            tbFolder = new TextBox { Location = new Point(20, 40), Width = 400, Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
+            btnBrowse = new Button { Text = Strings.BUTTON_BROWSE, Location = new Point(430, 39), Width = 80, Anchor = AnchorStyles.Top | AnchorStyles.Right };
+            btnBrowse.Click += btnBrowse_Click;
+            Controls.Add(tbFolder);
+            Controls.Add(btnBrowse);
+            BeforeStepChange += ucTargetFolderStep_BeforeStepChange;
+        }
+
+        public override void ShowStep()
+        {
+            tbFolder.Text = BaseSettings<TargetFolderSettings>.GetSettings().TargetFolder ?? "";
+            base.ShowStep();
+        }
+
+        private void btnBrowse_Click(object sender, EventArgs e)
+        {
+            using (var dlg = new FolderBrowserDialog { SelectedPath = tbFolder.Text })
+            {
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                {
+                    tbFolder.Text = dlg.SelectedPath;
+                }
+            }
+        }
+
+        private void ucTargetFolderStep_BeforeStepChange(ucStep step, bool next, ref bool cancel)
+        {
+            if (!next)
+            {
+                return;
+            }
+            var folder = tbFolder.Text.Trim();
+            string error = null;
+            if (folder.Length == 0)
+            {
+                error = allowEmpty ? null : Strings.MESSAGE_FOLDEREMPTY;
+            }
+            else if (!Directory.Exists(folder))
+            {
+                error = createMissing ? null : Strings.MESSAGE_FOLDERNOTFOUND;
+                try
+                {
+                    if (createMissing)
+                    {
+                        Directory.CreateDirectory(folder);
+                    }
+                }
+                catch (Exception exc)
+                {
+                    error = exc.Message;
+                }
+            }
+            if (error != null)
+            {
+                MessageBox.Show(error, Strings.MESSAGE_TITLE_ERROR);
+                cancel = true;
+                return;
+            }
+            var settings = BaseSettings<TargetFolderSettings>.GetSettings();
+            settings.TargetFolder = folder;
+            settings.Save();
         }
     }
 }
