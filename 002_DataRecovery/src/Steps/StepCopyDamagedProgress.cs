@@ -45,7 +45,7 @@ namespace DataRecovery.Steps
             var buttons = GetWizard().wizardControl;
             buttons.btnBack.Enabled = buttons.btnNext.Enabled = false;
             base.ShowStep();
-            var files = Files ?? new List<CopyDamagedFileRecord>();
+            var files = Files;
             lvFiles.Items.Clear();
             foreach (var file in files)
             {
@@ -56,7 +56,7 @@ namespace DataRecovery.Steps
                 lvFiles.Items.Add(new ListViewItem(new[] { file.Name, "", "", "", "" }) { Tag = file });
             }
             var target = TargetFolder;
-            var preset = Preset ?? new CopyDamagedPreset();
+            var preset = Preset;
             thread = new Thread(() => files.ForEach(f => CopyFile(f, target, preset))) { IsBackground = true };
             thread.Start();
             timer.Start();
