@@ -64,6 +64,7 @@ namespace DataRecovery
         public const string STEPCOPYDAMAGED_PAUSE = "Pause between retries (ms):";
         public const string STEPCOPYDAMAGED_SKIP = "Blocks skipped (written as zeros) after the last retry:";
         public const string STEPCOPYDAMAGED_COLUMNS = "File|Status|Copied|Bad blocks|Error";
+        public const string STEPCOPYDAMAGED_TRIAL = "The trial version copies files up to {0}.";
         public const string STEPCOPYDAMAGED_STATUS = "Waiting|Copying|Done|Done with errors|Failed";
 
         public const string PREVIEW_TABPREVIEW = "Preview";

@@ -10,7 +10,7 @@ namespace Tests.CommonLibrary
 {
     public class StepsTests
     {
-        private static TreeNode Find(TreeView tree, string path)
+        internal static TreeNode Find(TreeView tree, string path)
         {
             var node = tree.Nodes.Cast<TreeNode>().First(n => n.Text == "/");
             foreach (var part in path.Split('/').Where(p => p != ""))
@@ -46,10 +46,7 @@ namespace Tests.CommonLibrary
                 Assert.True(form.Wizard.wizardControl.btnNext.Enabled);
 
                 var files = step.Files;
-                Assert.Equal(new[] { "x.txt", "z" }, files.Select(f => f.Name));
-                Assert.Equal(new long[] { 3, 7 }, files.Select(f => f.Length));
-                Assert.Equal(new[] { "txt", "" }, files.Select(f => f.Extension));
-                Assert.Equal(Path.Combine(dir, "b"), files[1].Path);
+                Assert.Equal(new[] { dir + "/a x.txt txt 3", dir + "/b z  7" }, files.Select(f => $"{f.Path} {f.Name} {f.Extension} {f.Length}"));
             });
         }
 

@@ -1,15 +1,15 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using CommonLibrary.BaseForms;
-using CommonLibrary.Components.Steps;
+using CommonLibrary.Classes;
 using DataRecovery.Classes;
 using DataRecovery.Classes.Enums;
 using DataRecovery.Steps;
 using Xunit;
 
-namespace Tests
+namespace Tests.DataRecovery
 {
     public class CopyDamagedTests
     {
@@ -22,32 +22,29 @@ namespace Tests
 
             protected override Stream OpenSource(string path)
             {
-                return new FlakyStream(this, File.ReadAllBytes(path));
+                return new FlakyStream { Owner = this, Data = File.ReadAllBytes(path) };
             }
+        }
 
-            private class FlakyStream : MemoryStream
+        private class FlakyStream : MemoryStream
+        {
+            public FlakyProgress Owner;
+            public byte[] Data { set { Write(value, 0, value.Length); } }
+
+            public override int Read(byte[] buffer, int offset, int count)
             {
-                private readonly FlakyProgress owner;
-
-                public FlakyStream(FlakyProgress owner, byte[] data) : base(data) { this.owner = owner; }
-
-                public override int Read(byte[] buffer, int offset, int count)
+                if (Position / StepCopyDamagedProgress.BlockSize == Owner.BadBlock)
                 {
-                    if (Position / BlockSize == owner.BadBlock)
-                    {
-                        owner.Tries++;
-                        throw new IOException("bad block");
-                    }
-                    return base.Read(buffer, offset, count);
+                    Owner.Tries++;
+                    throw new IOException("bad block");
                 }
+                return base.Read(buffer, offset, count);
             }
         }
 
         private static string Dir(string name)
         {
-            var dir = Path.Combine(Ui.Home, name + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
+            return Directory.CreateDirectory(Path.Combine(Ui.Home, name + Guid.NewGuid().ToString("N"))).FullName;
         }
 
         private static CopyDamagedFileRecord Record(string dir, string name, int length)
@@ -59,47 +56,43 @@ namespace Tests
             return new CopyDamagedFileRecord { Path = dir, Name = name, Length = length };
         }
 
-        private static string Copy(StepCopyDamagedProgress page, CopyDamagedPreset preset, params CopyDamagedFileRecord[] files)
+        private static void Same(CopyDamagedFileRecord file, string target, byte[] expected = null)
         {
-            var target = Dir("target");
-            page.Name = "progress";
-            page.Files = files.ToList();
-            page.TargetFolder = target;
-            page.Preset = preset;
-            var form = new BaseWizardForm();
-            form.Wizard.AddStep(page);
-            form.Show();
-            Assert.False(form.Wizard.wizardControl.btnBack.Enabled);
-            Assert.True(Ui.WaitFor(() => form.Wizard.wizardControl.btnNext.Enabled));
-            Assert.Equal(100, page.pbTotal.Value);
-            return target;
-        }
-
-        private static byte[] Output(CopyDamagedFileRecord file, string target)
-        {
-            return File.ReadAllBytes(Path.Combine(file.GetNewPath(target), file.Name));
+            Assert.Equal(expected ?? File.ReadAllBytes(Path.Combine(file.Path, file.Name)), File.ReadAllBytes(Path.Combine(file.GetNewPath(target), file.Name)));
         }
 
         [Fact]
-        public void CopiesFilesAndGoesOnPastAMissingOne()
+        public void WizardCopiesCheckedFilesAndGoesOnPastFailures()
         {
             Ui.Run(() =>
             {
+                TrialSettings.GetSettings().FirstRun = DateTime.Today;
                 var src = Dir("src");
-                var a = Record(Path.Combine(src, "p1"), "a.jpg", 10000);
-                var gone = Record(Path.Combine(src, "p2"), "gone.jpg", 10);
-                var b = Record(Path.Combine(src, "p2"), "b.png", StepCopyDamagedProgress.BlockSize * 2);
-                File.Delete(Path.Combine(gone.Path, gone.Name));
-                var settings = new StepCopyDamagedSettings();
-                var target = Copy(new StepCopyDamagedProgress(), settings.GetPreset(), a, gone, b);
-
-                foreach (var file in new[] { a, b })
+                var target = Dir("target");
+                var records = new[] { Record(src + "/p1", "a.jpg", 10000), Record(src + "/p2", "gone.jpg", 10), Record(src + "/p2", "b.png", 8192), Record(src, "big.bin", (int)Limitation.ls + 1) };
+                var form = Ui.StartMainForm();
+                ((RadioButton)form.stepWelcome.Controls["DamagedDrive"]).Checked = true;
+                Ui.Next(form);
+                Ui.Next(form);
+                foreach (var file in records)
                 {
-                    Assert.Equal(CopyDamagedFileStatus.Done, file.Status);
-                    Assert.Equal(File.ReadAllBytes(Path.Combine(file.Path, file.Name)), Output(file, target));
+                    Tests.CommonLibrary.StepsTests.Find(form.stepDamagedExplorer.tree, Path.Combine(file.Path, file.Name)).Checked = true;
                 }
-                Assert.Equal(CopyDamagedFileStatus.Failed, gone.Status);
-                Assert.False(string.IsNullOrEmpty(gone.Error));
+                File.Delete(Path.Combine(src, "p2", "gone.jpg"));
+                Ui.Next(form);
+                form.stepDamagedTarget.tbFolder.Text = target;
+                Ui.Next(form);
+                form.stepDamagedSettings.lbPresets.SelectedIndex = 2;
+                Ui.Next(form);
+                Assert.Same(form.stepDamagedProgress, form.Wizard.CurrentStep);
+                Assert.True(Ui.WaitFor(() => form.Wizard.wizardControl.btnNext.Enabled));
+
+                var copied = form.stepDamagedProgress.Files;
+                Assert.Equal(new[] { CopyDamagedFileStatus.Done, CopyDamagedFileStatus.Failed, CopyDamagedFileStatus.Done, CopyDamagedFileStatus.Failed }, copied.Select(f => f.Status).ToArray());
+                Same(copied[0], target);
+                Same(copied[2], target);
+                Assert.All(new[] { copied[1], copied[3] }, f => Assert.False(string.IsNullOrEmpty(f.Error)));
+                Assert.False(File.Exists(Path.Combine(target, "big.bin")));
             });
         }
 
@@ -110,15 +103,20 @@ namespace Tests
             {
                 var bs = StepCopyDamagedProgress.BlockSize;
                 var file = Record(Dir("src"), "c.bin", bs * 5 + 100);
-                var page = new FlakyProgress { BadBlock = 2 };
-                var target = Copy(page, new CopyDamagedPreset { RetryCount = 3, Pause = 1, SkipBlockCount = 2 }, file);
+                var page = new FlakyProgress { BadBlock = 2, Files = new[] { file }.ToList(), TargetFolder = Dir("target") };
+                page.Preset = new CopyDamagedPreset { RetryCount = 3, Pause = 1, SkipBlockCount = 2 };
+                var form = new BaseWizardForm();
+                form.Wizard.AddStep(page);
+                form.Show();
+                Assert.False(form.Wizard.wizardControl.btnBack.Enabled);
+                Assert.True(Ui.WaitFor(() => form.Wizard.wizardControl.btnNext.Enabled));
 
                 Assert.Equal(4, page.Tries);
                 Assert.Equal(2, file.BadSectors);
                 Assert.Equal(CopyDamagedFileStatus.DoneWithErrors, file.Status);
                 var expected = File.ReadAllBytes(Path.Combine(file.Path, file.Name));
                 Array.Clear(expected, bs * 2, bs * 2);
-                Assert.Equal(expected, Output(file, target));
+                Same(file, page.TargetFolder, expected);
             });
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
+using CommonLibrary.Classes;
 using CommonLibrary.Components;
 using CommonLibrary.Components.Steps;
 using CommonLibrary.Helpers;
@@ -57,7 +58,8 @@ namespace DataRecovery.Steps
             }
             var target = TargetFolder;
             var preset = Preset;
-            thread = new Thread(() => files.ForEach(f => CopyFile(f, target, preset))) { IsBackground = true };
+            var limit = RSA.isRegistered ? long.MaxValue : Limitation.ls;
+            thread = new Thread(() => files.ForEach(f => CopyFile(f, target, preset, limit))) { IsBackground = true };
             thread.Start();
             timer.Start();
         }
@@ -93,7 +95,7 @@ namespace DataRecovery.Steps
             return new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, BlockSize);
         }
 
-        private void CopyFile(CopyDamagedFileRecord file, string target, CopyDamagedPreset preset)
+        private void CopyFile(CopyDamagedFileRecord file, string target, CopyDamagedPreset preset, long limit)
         {
             file.Status = CopyDamagedFileStatus.Copying;
             try
@@ -101,26 +103,32 @@ namespace DataRecovery.Steps
                 var folder = file.GetNewPath(target);
                 Directory.CreateDirectory(folder);
                 using (var source = OpenSource(Path.Combine(file.Path, file.Name)))
-                using (var output = File.Create(Path.Combine(folder, file.Name)))
                 {
-                    var buffer = new byte[BlockSize];
                     var length = source.Length;
-                    while (file.CopyedLength < length)
+                    if (length > limit)
                     {
-                        // A block that stays unread is written as zeros with the next ones, which are skipped.
-                        var bad = !ReadBlock(source, file.CopyedLength, buffer, (int)Math.Min(BlockSize, length - file.CopyedLength), preset);
-                        if (bad)
+                        throw new IOException(String.Format(Strings.STEPCOPYDAMAGED_TRIAL, Utils.SizeToStr(limit)));
+                    }
+                    var buffer = new byte[BlockSize];
+                    using (var output = File.Create(Path.Combine(folder, file.Name)))
+                    {
+                        while (file.CopyedLength < length)
                         {
-                            Array.Clear(buffer, 0, BlockSize);
+                            // A block that stays unread is written as zeros with the next ones, which are skipped.
+                            var bad = !ReadBlock(source, file.CopyedLength, buffer, (int)Math.Min(BlockSize, length - file.CopyedLength), preset);
+                            if (bad)
+                            {
+                                Array.Clear(buffer, 0, BlockSize);
+                            }
+                            for (var i = 0; i < (bad ? Math.Max(1, preset.SkipBlockCount) : 1) && file.CopyedLength < length; i++)
+                            {
+                                var count = (int)Math.Min(BlockSize, length - file.CopyedLength);
+                                output.Write(buffer, 0, count);
+                                file.CopyedLength += count;
+                                file.BadSectors += bad ? 1 : 0;
+                            }
+                            file.Percent = (int)(file.CopyedLength * 100 / length);
                         }
-                        for (var i = 0; i < (bad ? Math.Max(1, preset.SkipBlockCount) : 1) && file.CopyedLength < length; i++)
-                        {
-                            var count = (int)Math.Min(BlockSize, length - file.CopyedLength);
-                            output.Write(buffer, 0, count);
-                            file.CopyedLength += count;
-                            file.BadSectors += bad ? 1 : 0;
-                        }
-                        file.Percent = (int)(file.CopyedLength * 100 / length);
                     }
                 }
                 file.Percent = 100;
