@@ -21,32 +21,33 @@ namespace Tests.CommonLibrary
             return node;
         }
 
+        private static BaseWizardForm Show(params ucStep[] steps)
+        {
+            var form = new BaseWizardForm();
+            foreach (var step in steps) form.Wizard.AddStep(step);
+            form.Show();
+            return form;
+        }
+
         [Fact]
         public void ExplorerFilesAreTheCheckedFiles()
         {
             Ui.Run(() =>
             {
-                var dir = Path.Combine(Ui.Home, "explore");
-                Directory.CreateDirectory(Path.Combine(dir, "a"));
-                Directory.CreateDirectory(Path.Combine(dir, "b"));
-                File.WriteAllBytes(Path.Combine(dir, "a", "x.txt"), new byte[3]);
-                File.WriteAllBytes(Path.Combine(dir, "a", "y.dat"), new byte[5]);
-                File.WriteAllBytes(Path.Combine(dir, "a", ".hidden"), new byte[1]);
-                File.WriteAllBytes(Path.Combine(dir, "b", "z"), new byte[7]);
-                var form = new BaseWizardForm();
-                var step = new ucExplorerStep<FileRecordBase>(true, false, "*.*", false) { Name = "explorer" };
-                form.Wizard.AddStep(step);
-                form.Show();
-                Assert.False(form.Wizard.wizardControl.btnNext.Enabled);
+                var dir = Ui.Home + "/explore";
+                foreach (var file in new[] { "a/x.txt", "a/y.dat", "a/.hidden", "b/z" })
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(dir + "/" + file));
+                    File.WriteAllBytes(dir + "/" + file, new byte[file.Length]);
+                }
+                var step = new ucExplorerStep<FileRecordBase>(true, false, "*.*", false);
+                var next = Show(step).Wizard.wizardControl.btnNext;
+                Assert.False(next.Enabled);
 
-                Find(step.tree, Path.Combine(dir, "a")).Checked = true;
-                Find(step.tree, Path.Combine(dir, "a", "x.txt")).Checked = true;
-                Find(step.tree, Path.Combine(dir, "b", "z")).Checked = true;
-                Assert.DoesNotContain(Find(step.tree, Path.Combine(dir, "a")).Nodes.Cast<TreeNode>(), n => n.Text == ".hidden");
-                Assert.True(form.Wizard.wizardControl.btnNext.Enabled);
-
-                var files = step.Files;
-                Assert.Equal(new[] { dir + "/a x.txt txt 3", dir + "/b z  7" }, files.Select(f => $"{f.Path} {f.Name} {f.Extension} {f.Length}"));
+                foreach (var path in new[] { "a", "a/x.txt", "b/z" }) Find(step.tree, dir + "/" + path).Checked = true;
+                Assert.DoesNotContain(Find(step.tree, dir + "/a").Nodes.Cast<TreeNode>(), n => n.Text == ".hidden");
+                Assert.True(next.Enabled);
+                Assert.Equal(new[] { dir + "/a x.txt txt 7", dir + "/b z  3" }, step.Files.Select(f => $"{f.Path} {f.Name} {f.Extension} {f.Length}"));
             });
         }
 
@@ -56,26 +57,23 @@ namespace Tests.CommonLibrary
             Ui.Run(() =>
             {
                 TargetFolderSettings.GetSettings().TargetFolder = null;
-                var form = new BaseWizardForm();
                 var step = new ucTargetFolderStep(false, false) { Name = "target", NextStep = "next" };
-                form.Wizard.AddStep(step);
-                form.Wizard.AddStep(new ucStep { Name = "next" });
-                form.Show();
-
+                var form = Show(step, new ucStep { Name = "next" });
+                var next = form.Wizard.wizardControl.btnNext;
                 string caption = null;
-                step.tbFolder.Text = Path.Combine(Ui.Home, "missing");
+                step.tbFolder.Text = Ui.Home + "/missing";
                 using (var timer = new Timer { Interval = 50 })
                 {
                     timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => { caption = f.Text; f.Close(); });
                     timer.Start();
-                    form.Wizard.wizardControl.btnNext.PerformClick();
+                    next.PerformClick();
                 }
                 Assert.Equal(global::CommonLibrary.Strings.MESSAGE_TITLE_ERROR, caption);
                 Assert.Same(step, form.Wizard.CurrentStep);
                 Assert.False(Directory.Exists(step.tbFolder.Text));
 
                 step.tbFolder.Text = Ui.Home;
-                form.Wizard.wizardControl.btnNext.PerformClick();
+                next.PerformClick();
                 Assert.NotSame(step, form.Wizard.CurrentStep);
                 TargetFolderSettings.Reload();
                 Assert.Equal(Ui.Home, TargetFolderSettings.GetSettings().TargetFolder);

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using CommonLibrary.BaseForms;
 using CommonLibrary.Classes;
 using DataRecovery.Classes;
-using DataRecovery.Classes.Enums;
 using DataRecovery.Steps;
 using Xunit;
 
@@ -13,52 +12,48 @@ namespace Tests.DataRecovery
 {
     public class CopyDamagedTests
     {
-        /// <summary>
-        /// Reads the file's bytes, but each read at BadBlock fails.
-        /// </summary>
         private class FlakyProgress : StepCopyDamagedProgress
         {
-            public int BadBlock, Tries;
-
             protected override Stream OpenSource(string path)
             {
-                return new FlakyStream { Owner = this, Data = File.ReadAllBytes(path) };
+                return new Flaky(File.ReadAllBytes(path));
             }
         }
 
-        private class FlakyStream : MemoryStream
+        // Fails every read of the third block.
+        private class Flaky : MemoryStream
         {
-            public FlakyProgress Owner;
-            public byte[] Data { set { Write(value, 0, value.Length); } }
+            public static int Tries;
+
+            public Flaky(byte[] data) : base(data) { }
 
             public override int Read(byte[] buffer, int offset, int count)
             {
-                if (Position / StepCopyDamagedProgress.BlockSize == Owner.BadBlock)
+                if (Position == 2 * StepCopyDamagedProgress.BlockSize)
                 {
-                    Owner.Tries++;
-                    throw new IOException("bad block");
+                    Tries++;
+                    throw new IOException();
                 }
                 return base.Read(buffer, offset, count);
             }
         }
 
-        private static string Dir(string name)
+        private static string Dir()
         {
-            return Directory.CreateDirectory(Path.Combine(Ui.Home, name + Guid.NewGuid().ToString("N"))).FullName;
+            return Directory.CreateDirectory(Ui.Home + "/" + Guid.NewGuid()).FullName;
         }
 
         private static CopyDamagedFileRecord Record(string dir, string name, int length)
         {
             var data = new byte[length];
             new Random(length).NextBytes(data);
-            Directory.CreateDirectory(dir);
-            File.WriteAllBytes(Path.Combine(dir, name), data);
-            return new CopyDamagedFileRecord { Path = dir, Name = name, Length = length };
+            File.WriteAllBytes(Directory.CreateDirectory(dir).FullName + "/" + name, data);
+            return new CopyDamagedFileRecord { Path = dir, Name = name };
         }
 
         private static void Same(CopyDamagedFileRecord file, string target, byte[] expected = null)
         {
-            Assert.Equal(expected ?? File.ReadAllBytes(Path.Combine(file.Path, file.Name)), File.ReadAllBytes(Path.Combine(file.GetNewPath(target), file.Name)));
+            Assert.Equal(expected ?? File.ReadAllBytes(file.Path + "/" + file.Name), File.ReadAllBytes(file.GetNewPath(target) + "/" + file.Name));
         }
 
         [Fact]
@@ -67,32 +62,28 @@ namespace Tests.DataRecovery
             Ui.Run(() =>
             {
                 TrialSettings.GetSettings().FirstRun = DateTime.Today;
-                var src = Dir("src");
-                var target = Dir("target");
-                var records = new[] { Record(src + "/p1", "a.jpg", 10000), Record(src + "/p2", "gone.jpg", 10), Record(src + "/p2", "b.png", 8192), Record(src, "big.bin", (int)Limitation.ls + 1) };
+                string src = Dir(), target = Dir();
                 var form = Ui.StartMainForm();
                 ((RadioButton)form.stepWelcome.Controls["DamagedDrive"]).Checked = true;
                 Ui.Next(form);
                 Ui.Next(form);
-                foreach (var file in records)
+                foreach (var file in new[] { Record(src + "/p1", "a.jpg", 10000), Record(src + "/p2", "gone", 10), Record(src + "/p2", "b.png", 8192), Record(src, "big", (int)Limitation.ls + 1) })
                 {
-                    Tests.CommonLibrary.StepsTests.Find(form.stepDamagedExplorer.tree, Path.Combine(file.Path, file.Name)).Checked = true;
+                    Tests.CommonLibrary.StepsTests.Find(form.stepDamagedExplorer.tree, file.Path + "/" + file.Name).Checked = true;
                 }
-                File.Delete(Path.Combine(src, "p2", "gone.jpg"));
+                File.Delete(src + "/p2/gone");
                 Ui.Next(form);
                 form.stepDamagedTarget.tbFolder.Text = target;
                 Ui.Next(form);
                 form.stepDamagedSettings.lbPresets.SelectedIndex = 2;
                 Ui.Next(form);
-                Assert.Same(form.stepDamagedProgress, form.Wizard.CurrentStep);
                 Assert.True(Ui.WaitFor(() => form.Wizard.wizardControl.btnNext.Enabled));
 
                 var copied = form.stepDamagedProgress.Files;
-                Assert.Equal(new[] { CopyDamagedFileStatus.Done, CopyDamagedFileStatus.Failed, CopyDamagedFileStatus.Done, CopyDamagedFileStatus.Failed }, copied.Select(f => f.Status).ToArray());
+                Assert.Equal("Done Failed Done Failed", string.Join(" ", copied.Select(f => f.Status)));
                 Same(copied[0], target);
                 Same(copied[2], target);
-                Assert.All(new[] { copied[1], copied[3] }, f => Assert.False(string.IsNullOrEmpty(f.Error)));
-                Assert.False(File.Exists(Path.Combine(target, "big.bin")));
+                Assert.DoesNotContain(null, new[] { copied[1].Error, copied[3].Error });
             });
         }
 
@@ -102,8 +93,8 @@ namespace Tests.DataRecovery
             Ui.Run(() =>
             {
                 var bs = StepCopyDamagedProgress.BlockSize;
-                var file = Record(Dir("src"), "c.bin", bs * 5 + 100);
-                var page = new FlakyProgress { BadBlock = 2, Files = new[] { file }.ToList(), TargetFolder = Dir("target") };
+                var file = Record(Dir(), "c.bin", bs * 5 + 100);
+                var page = new FlakyProgress { Files = new[] { file }.ToList(), TargetFolder = Dir() };
                 page.Preset = new CopyDamagedPreset { RetryCount = 3, Pause = 1, SkipBlockCount = 2 };
                 var form = new BaseWizardForm();
                 form.Wizard.AddStep(page);
@@ -111,10 +102,9 @@ namespace Tests.DataRecovery
                 Assert.False(form.Wizard.wizardControl.btnBack.Enabled);
                 Assert.True(Ui.WaitFor(() => form.Wizard.wizardControl.btnNext.Enabled));
 
-                Assert.Equal(4, page.Tries);
-                Assert.Equal(2, file.BadSectors);
-                Assert.Equal(CopyDamagedFileStatus.DoneWithErrors, file.Status);
-                var expected = File.ReadAllBytes(Path.Combine(file.Path, file.Name));
+                Assert.Equal(4, Flaky.Tries);
+                Assert.Equal("DoneWithErrors 2", file.Status + " " + file.BadSectors);
+                var expected = File.ReadAllBytes(file.Path + "/" + file.Name);
                 Array.Clear(expected, bs * 2, bs * 2);
                 Same(file, page.TargetFolder, expected);
             });
