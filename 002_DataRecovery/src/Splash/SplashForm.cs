@@ -28,7 +28,6 @@ namespace DataRecovery.Splash
             base.OnShown(e);
             Application.DoEvents();
             Refresh();
-            var shown = Environment.TickCount;
             try
             {
                 mainForm.CreateSignatureList();
@@ -36,8 +35,6 @@ namespace DataRecovery.Splash
             }
             finally
             {
-                // Stays at least a second, so that it can be seen.
-                System.Threading.Thread.Sleep(Math.Max(0, 1000 - (Environment.TickCount - shown)));
                 Close();
             }
         }
