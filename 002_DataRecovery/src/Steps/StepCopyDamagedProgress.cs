@@ -30,9 +30,10 @@ namespace DataRecovery.Steps
         public StepCopyDamagedProgress()
         {
             lvFiles = new ucBuferedListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true };
+            var widths = new[] { 180, 110, 120, 80, 400 };
             foreach (var column in Strings.STEPCOPYDAMAGED_COLUMNS.Split('|'))
             {
-                lvFiles.Columns.Add(column, 110);
+                lvFiles.Columns.Add(column, widths[lvFiles.Columns.Count]);
             }
             pbTotal = new ProgressBar { Dock = DockStyle.Bottom, Height = 20 };
             Controls.Add(lvFiles);

@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using CommonLibrary.BaseClasses;
@@ -24,11 +23,14 @@ namespace CommonLibrary.Components.Steps
         {
             this.allowEmpty = allowEmpty;
             this.createMissing = createMissing;
-            tbFolder = new TextBox { Location = new Point(20, 40), Width = 400, Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
-            btnBrowse = new Button { Text = Strings.BUTTON_BROWSE, Location = new Point(430, 39), Width = 80, Anchor = AnchorStyles.Top | AnchorStyles.Right };
+            Padding = new Padding(20, 40, 20, 10);
+            tbFolder = new TextBox { Dock = DockStyle.Fill };
+            btnBrowse = new Button { Text = Strings.BUTTON_BROWSE, Dock = DockStyle.Right, Width = 80 };
             btnBrowse.Click += btnBrowse_Click;
-            Controls.Add(tbFolder);
-            Controls.Add(btnBrowse);
+            var row = new Panel { Dock = DockStyle.Top, Height = 24 };
+            row.Controls.Add(tbFolder);
+            row.Controls.Add(btnBrowse);
+            Controls.Add(row);
             BeforeStepChange += ucTargetFolderStep_BeforeStepChange;
         }
 
