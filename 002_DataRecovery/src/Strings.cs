@@ -14,6 +14,17 @@ namespace DataRecovery
         public const string STEPREGISTRATION_TITLE = "Registration";
         public const string STEPREGISTRATION_BTNACTIVATE = "&Activate...";
 
+        public const string FORMTRIAL_BTNBUY = "&Buy";
+        public const string FORMTRIAL_BTNCONTINUE = "&Continue";
+
+        public const string STEPWELCOME_TITLE = "What do you want to do?";
+        public const string STEPWELCOME_BOTTOMTEXT = "Choose a job and press Next.";
+        public const string STEPWELCOME_ACT1_TITLE = "Recover lost and deleted files";
+        public const string STEPWELCOME_ACT1_DES = "Quickly finds deleted files and the files of lost folders on a drive.";
+        public const string STEPWELCOME_ACT2_TITLE = "Full scan of a drive";
+        public const string STEPWELCOME_ACT2_DES = "Searches the whole drive for files by their signatures, even on a formatted or damaged drive.";
+        public const string STEPWELCOME_ACT3_DES = "Searches a disk image file for files by their signatures.";
+        public const string STEPWELCOME_ACT4_DES = "Copies files from a drive with unreadable blocks, reading what can be read.";
         public const string STEPWELCOME_ACT3_TITLE = "Recover files from a disk image";
         public const string STEPWELCOME_ACT4_TITLE = "Copy files from a damaged drive";
 
@@ -48,6 +59,13 @@ namespace DataRecovery
         public const string STEPCOPYDAMAGED_STEP2_TITLEDES = "Choose the folder to copy into.";
         public const string STEPCOPYDAMAGED_STEP3_TITLEDES = "Choose how unreadable blocks are handled.";
         public const string STEPCOPYDAMAGED_STEP4_TITLEDES = "Copying files.";
+        public const string STEPCOPYDAMAGED_PRESETS = "Fast: no retries, skips 16 blocks after a bad one|Normal: 3 retries|Careful: 10 retries, skips one block at a time";
+        public const string STEPCOPYDAMAGED_RETRY = "Retries of a block that fails to read:";
+        public const string STEPCOPYDAMAGED_PAUSE = "Pause between retries (ms):";
+        public const string STEPCOPYDAMAGED_SKIP = "Blocks skipped (written as zeros) after the last retry:";
+        public const string STEPCOPYDAMAGED_COLUMNS = "File|Status|Copied|Bad blocks|Error";
+        public const string STEPCOPYDAMAGED_TRIAL = "The trial version copies files up to {0}.";
+        public const string STEPCOPYDAMAGED_STATUS = "Waiting|Copying|Done|Done with errors|Failed";
 
         public const string PREVIEW_TABPREVIEW = "Preview";
         public const string PREVIEW_TABPROPERTIES = "Properties";
