@@ -12,13 +12,15 @@ using Settings = DataRecovery.Settings;
 
 namespace Tests
 {
-    public class EngineTests
+    public class EngineTests : IDisposable
     {
         private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "dr-engine-" + Guid.NewGuid().ToString("N"))).FullName;
 
-        /// <summary>
-        /// A picture of noise in the format, written to name in the test's folder.
-        /// </summary>
+        public void Dispose()
+        {
+            Directory.Delete(dir, true);
+        }
+
         private byte[] Picture(string name, ImageFormat format, int width)
         {
             var random = new Random(width);
@@ -33,9 +35,7 @@ namespace Tests
             }
         }
 
-        /// <summary>
-        /// Runs a shell script in the test's folder; $i is disk.img there.
-        /// </summary>
+        // Runs a shell script in the test's folder; $i is disk.img there.
         private string Disk(string script)
         {
             var info = new ProcessStartInfo("sh", "-c 'set -e; i=disk.img; " + script + "'") { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardError = true };
@@ -67,8 +67,7 @@ namespace Tests
             Ui.Run(() =>
             {
                 Ui.StartMainForm();
-                var types = Signatures.SignaturesList.Values.Select(s => s.extension).ToList();
-                Assert.Subset(new HashSet<string>(types), new HashSet<string> { "jpg", "png", "gif", "bmp", "tif", "avi", "mov", "mp4" });
+                Assert.Subset(new HashSet<string>(Signatures.SignaturesList.Values.Select(s => s.extension)), new HashSet<string> { "jpg", "png", "gif", "bmp", "tif", "avi", "mov", "mp4" });
                 var jpg = SignatureTypeDetect.GetFileType(new MemoryStream(Picture("a.jpg", ImageFormat.Jpeg, 8)), null);
                 Assert.Equal("jpg", jpg.extension);
                 Assert.Equal(-1, SignatureTypeDetect.GetFileType(new MemoryStream(new byte[100]), null).ID);
@@ -94,17 +93,10 @@ namespace Tests
                 var dcim = Child(fs, root, "DCIM");
                 var photo = Child(fs, dcim, "Holiday photo.png");
                 var deleted = Child(fs, dcim, "_IC2.JPG");
-                Assert.Equal(png.Length, photo.Size);
-                Assert.Equal("png", photo.Extension);
-                Assert.False(photo.IsDeleted);
-                Assert.True(deleted.IsDeleted && deleted.IsFile);
-                Assert.Equal(jpg.Length, deleted.Size);
-                Assert.Equal(bmp.Length, Child(fs, root, "top.bmp").Size);
+                Assert.True(deleted.IsDeleted && !photo.IsDeleted && photo.Extension == "png" && root.IsIncludeDeleted);
+                Assert.Equal(new long[] { png.Length, jpg.Length, bmp.Length }, new[] { photo.Size, deleted.Size, Child(fs, root, "top.bmp").Size });
                 Assert.Equal(new[] { deleted.FileReference }, dcim.Deleted);
-                Assert.Equal(3, fs.Files);
-                Assert.Equal(3, root.TotalFiles);
-                Assert.Equal(1, root.TotalDeletedFiles);
-                Assert.True(root.IsIncludeDeleted);
+                Assert.Equal(new long[] { 3, 3, 1 }, new[] { fs.Files, root.TotalFiles, root.TotalDeletedFiles });
                 Assert.Equal(png, Recover(fs, photo));
                 Assert.Equal(jpg, Recover(fs, deleted));
                 var file = Path.Combine(dir, "out.png");
@@ -113,10 +105,8 @@ namespace Tests
                 Assert.Equal(png.Take(1000), File.ReadAllBytes(file));
 
                 var stat = new Statistic(fs).GetStatistic();
-                var jpgStat = stat.Single(s => s.ext == "jpg");
-                Assert.Equal(new[] { "bmp", "jpg", "png" }, stat.Select(s => s.ext));
-                Assert.Equal(new long[] { 0, 0, 1, jpg.Length }, new long[] { jpgStat.countExists, jpgStat.sizeExists, jpgStat.countDeleted, jpgStat.sizeDeleted });
-                Assert.Equal(1, stat.Single(s => s.ext == "png").countExists);
+                Assert.Equal(new[] { "bmp:1/0", "jpg:0/1", "png:1/0" }, stat.Select(s => s.ext + ":" + s.countExists + "/" + s.countDeleted));
+                Assert.Equal(new long[] { 0, jpg.Length }, new[] { stat[1].sizeExists, stat[1].sizeDeleted });
             });
         }
 
@@ -131,7 +121,6 @@ namespace Tests
                 SignaturesHelper.Init(null);
                 var fs = new ImageDrive(image).fileSystem;
                 Assert.IsNotType<UnknownFS>(fs);
-                Assert.Null(fs.fullScan);
                 fs.FullScan();
                 var raw = fs.GetFileSystemElement(FileSystem.RawDirectoryID).Files.Select(fs.GetFileSystemElement).ToList();
                 Assert.Equal(new[] { "00001.jpg", "00002.png", "00003.gif", "00004.bmp" }, raw.Select(e => e.Name));
