@@ -85,7 +85,6 @@ namespace Extractor.HardDrive
     {
         public ImageDrive(string file) : base(file, 0, (ulong)new FileInfo(file).Length, 0)
         {
-            fileSystem = FileSystem.GetFileSystem(file, 0, (long)Size, false);
         }
     }
 }
