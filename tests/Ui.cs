@@ -2,9 +2,11 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
+using CommonLibrary.Components.Explorer.Tree;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -70,6 +72,45 @@ namespace Tests
         public static void Next(global::DataRecovery.MainForm form)
         {
             form.Wizard.wizardControl.btnNext.PerformClick();
+        }
+
+        /// <summary>
+        /// The controls of type T held by root, at any depth.
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<T> Find<T>(Control root) where T : Control
+        {
+            foreach (Control child in root.Controls)
+            {
+                if (child is T) yield return (T)child;
+                foreach (var inner in Find<T>(child)) yield return inner;
+            }
+        }
+
+        /// <summary>
+        /// A left click at x on a row of the tree, as the mouse gives it.
+        /// </summary>
+        public static void Click(TreeExplorer tree, int row, int x)
+        {
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, row * tree.RowHeight + tree.RowHeight / 2, 0) });
+        }
+
+        /// <summary>
+        /// Clicks the check box of the shown node, at level (0 for roots): its row is found by
+        /// clicking rows past their controls.
+        /// </summary>
+        public static void ClickCheckBox(TreeExplorer tree, object node, int level)
+        {
+            for (var row = 0; row < 1000; row++)
+            {
+                Click(tree, row, 2000);
+                if (tree.SelectedNode != null && tree.SelectedNode.Tag == node)
+                {
+                    Click(tree, row, (level + 1) * 16 + 5);
+                    return;
+                }
+            }
+            throw new InvalidOperationException("The node is not shown.");
         }
 
         /// <summary>

@@ -23,30 +23,13 @@ namespace Tests
 
         private byte[] Picture(string name, ImageFormat format, int width)
         {
-            var random = new Random(width);
-            using (var bitmap = new Bitmap(width, width))
-            using (var stream = new MemoryStream())
-            {
-                for (int x = 0; x < width; x++)
-                    for (int y = 0; y < width; y++) bitmap.SetPixel(x, y, Color.FromArgb(random.Next(256), random.Next(256), random.Next(256)));
-                bitmap.Save(stream, format);
-                File.WriteAllBytes(Path.Combine(dir, name), stream.ToArray());
-                return stream.ToArray();
-            }
+            return Tests.Disk.Picture(dir, name, format, width);
         }
 
         // Runs a shell script in the test's folder; $i is disk.img there.
         private string Disk(string script)
         {
-            var info = new ProcessStartInfo("sh", "-c 'set -e; i=disk.img; " + script + "'") { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardError = true };
-            info.EnvironmentVariables["MTOOLS_SKIP_CHECK"] = "1";
-            using (var p = Process.Start(info))
-            {
-                var error = p.StandardError.ReadToEnd();
-                p.WaitForExit();
-                Assert.True(p.ExitCode == 0, error);
-            }
-            return Path.Combine(dir, "disk.img");
+            return Tests.Disk.Make(dir, script);
         }
 
         private static FileSystemElement Child(FileSystem fs, FileSystemElement folder, string name)
@@ -119,7 +102,7 @@ namespace Tests
                 var image = Disk("truncate -s 34M $i; mkfs.vfat -F 32 -s 1 $i; mcopy -i $i a.jpg b.png c.gif d.bmp ::/; mkfs.vfat -F 32 -s 1 $i");
                 Settings.GetSettings().FullScanSectors = false;
                 SignaturesHelper.Init(null);
-                var fs = new ImageDrive(image).fileSystem;
+                var fs = FileSystem.GetFileSystem(image, 0, new FileInfo(image).Length, false);
                 Assert.IsNotType<UnknownFS>(fs);
                 fs.FullScan();
                 var raw = fs.GetFileSystemElement(FileSystem.RawDirectoryID).Files.Select(fs.GetFileSystemElement).ToList();
@@ -162,7 +145,7 @@ namespace Tests
                 var image = Disk("head -c 3000 /dev/urandom > $i; head -c 72 /dev/zero >> $i; cat a.jpg >> $i; head -c 5000 /dev/urandom >> $i");
                 SignaturesHelper.Init(null);
                 Settings.GetSettings().FullScanSectors = false;
-                var fs = new ImageDrive(image).fileSystem;
+                var fs = FileSystem.GetFileSystem(image, 0, new FileInfo(image).Length, false);
                 Assert.IsType<UnknownFS>(fs);
                 fs.FullScan();
                 var found = fs.GetFileSystemElement(fs.GetFileSystemElement(FileSystem.RawDirectoryID).Files.Single(id => fs.GetFileSystemElement(id).Extension == "jpg"));
