@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using CommonLibrary.Components.Explorer.Tree;
 using CommonLibrary.Components.Explorer.Tree.NodeControls;
@@ -14,13 +13,6 @@ namespace Tests.CommonLibrary
 {
     public class TreeTests
     {
-        // Roots are at level 0; a row's controls start one indent (16) past its level's glyph.
-        private static void Click(TreeExplorer tree, int row, int x)
-        {
-            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, row * tree.RowHeight + tree.RowHeight / 2, 0) });
-        }
-
         [Fact]
         public void RawFileTypesCheckAndCollect()
         {
@@ -46,13 +38,13 @@ namespace Tests.CommonLibrary
                 // Rows: All, Images, jpg, JPEG image, JPEG EXIF (level 3), Audio.
                 CheckState seen = CheckState.Checked;
                 step.checkbox.CheckStateChanged += (s, e) => seen = ((Node)e.Path.LastNode).CheckState;
-                Click(tree, 4, 3 * 16 + 16 + 5);
+                Ui.Click(tree, 4, 3 * 16 + 16 + 5);
                 Assert.Equal(CheckState.Unchecked, seen);
                 Assert.Equal(new[] { 2 }, leaves(CheckState.Unchecked));
                 Assert.Equal(CheckState.Indeterminate, leaf.Parent.CheckState);
                 Assert.Equal(CheckState.Indeterminate, leaf.Parent.Parent.Parent.CheckState);
 
-                Click(tree, 4, 3 * 16 + 16 + 5);
+                Ui.Click(tree, 4, 3 * 16 + 16 + 5);
                 Assert.Equal(new[] { 1, 2, 3 }, leaves(CheckState.Checked));
             });
         }
@@ -95,12 +87,12 @@ namespace Tests.CommonLibrary
                 var a = tree.FindNodeByTag("a");
                 a.Expand();
                 a.Expand();
-                Click(tree, 0, 5);
-                Click(tree, 0, 5);
+                Ui.Click(tree, 0, 5);
+                Ui.Click(tree, 0, 5);
                 Assert.Equal(1, model.Asked["a"]);
                 Assert.False(model.Asked.ContainsKey("b"));
                 // Rows: a, aa, ab, b; a click on b's glyph expands it.
-                Click(tree, 3, 5);
+                Ui.Click(tree, 3, 5);
                 Assert.Same(tree.FindNodeByTag("ba"), tree.FindNode(new TreePath(new object[] { "b", "ba" })));
 
                 Assert.Equal(14, tree.AllNodes.Count());
@@ -108,7 +100,7 @@ namespace Tests.CommonLibrary
                 Assert.Equal(7, model.Asked.Count);
 
                 // A check box on a node without a CheckState property does nothing; a new model resets the view.
-                Click(tree, 1, 16 + 16 + 2);
+                Ui.Click(tree, 1, 16 + 16 + 2);
                 Assert.Same(tree.FindNodeByTag("aa"), tree.SelectedNode);
                 tree.Model = new LazyModel();
                 Assert.Null(tree.SelectedNode);

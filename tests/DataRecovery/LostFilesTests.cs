@@ -94,18 +94,12 @@ namespace Tests.LostFiles
         {
             var level = 0;
             for (var p = node.Parent; p != null; p = p.Parent) level++;
-            Click(step.tree, Rows((LostFileResultNode)step.tree.AllNodes.First().Tag).IndexOf(node), (level + 1) * 16 + 5);
+            Ui.Click(step.tree, Rows((LostFileResultNode)step.tree.AllNodes.First().Tag).IndexOf(node), (level + 1) * 16 + 5);
         }
 
         private static List<LostFileResultNode> Rows(LostFileResultNode n)
         {
             return new[] { n }.Concat(n.Nodes.Cast<LostFileResultNode>().SelectMany(Rows)).ToList();
-        }
-
-        private static void Click(TreeExplorer tree, int row, int x)
-        {
-            typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, row * tree.RowHeight + tree.RowHeight / 2, 0) });
         }
 
         private static Func<LostFileResultNode, bool> Named(string name)
@@ -124,17 +118,18 @@ namespace Tests.LostFiles
                 Assert.NotNull(Find(step, Named("DCIM")));
                 step.tree.SelectedNode = step.tree.FindNodeByTag(Find(step, Named("pic.png")));
                 Assert.True(Shows<PictureBox>(step, p => p.Image?.Width == 40));
+                // No full scan yet: Next offers one, through the file types page, whose Back returns here.
+                var form = (MainForm)step.FindForm();
+                Ui.Next(form);
+                Assert.Same(form.stepRawType, form.Wizard.CurrentStep);
+                form.Wizard.wizardControl.btnBack.PerformClick();
+                Assert.Same(step, form.Wizard.CurrentStep);
             });
         }
 
         private static bool Shows<T>(StepLostFileResult step, Func<T, bool> match)
         {
-            return Ui.WaitFor(() => Descendants(step.preview).OfType<T>().Any(match));
-        }
-
-        private static IEnumerable<Control> Descendants(Control c)
-        {
-            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x)));
+            return Ui.WaitFor(() => Ui.Find<Control>(step.preview).OfType<T>().Any(match));
         }
 
         [Fact]
