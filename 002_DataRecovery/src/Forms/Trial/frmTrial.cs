@@ -26,7 +26,7 @@ namespace DataRecovery.Forms.Trial
             {
                 Dock = DockStyle.Top,
                 Padding = new Padding(15),
-                Text = String.Format(Strings.FORMTRIAL_TITLE, Limitation.ld, Utils.SizeToStr(Limitation.ls), Limitation.LeftDays) + "\n\n" + Strings.FORMTRIAL_WLACTIVATION
+                Text = String.Format(Strings.FORMTRIAL_TITLE, Limitation.ld, Utils.SizeToStr(Limitation.ls), Limitation.LeftDays) + "\n\n" + Strings.FORMTRIAL_WLACTIVATION + "\n" + UrlHelper.GetUrl(UrlHelper.UrlType.Buy)
             };
             var btnActivate = new Button { Name = "btnActivate", Text = Strings.STEPREGISTRATION_BTNACTIVATE, Location = new Point(15, 150), Size = new Size(100, 26) };
             var btnBuy = new Button { Name = "btnBuy", Text = Strings.FORMTRIAL_BTNBUY, Location = new Point(121, 150), Size = new Size(100, 26) };
