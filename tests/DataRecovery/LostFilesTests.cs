@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -45,11 +44,7 @@ namespace Tests.LostFiles
             var big = new byte[1536 * 1024];
             new Random(1).NextBytes(big);
             File.WriteAllBytes(Path.Combine(Dir, "big.bin"), big);
-            var p = Process.Start(new ProcessStartInfo("sh", "-ec \"mkfs.vfat -C disk.img 8192; m='-i disk.img'; mmd $m ::/DCIM ::/DCIM/SUB; " +
-                "mcopy $m pic.png del.png big.bin ::/DCIM; mcopy $m sub.png ::/DCIM/SUB; mdel $m ::/DCIM/del.png\"") { UseShellExecute = false, WorkingDirectory = Dir });
-            p.WaitForExit();
-            Assert.Equal(0, p.ExitCode);
-            return Path.Combine(Dir, "disk.img");
+            return Disk.Make(Dir, "mkfs.vfat -C $i 8192; mmd -i $i ::/DCIM ::/DCIM/SUB; mcopy -i $i pic.png del.png big.bin ::/DCIM; mcopy -i $i sub.png ::/DCIM/SUB; mdel -i $i ::/DCIM/del.png");
         }
 
         // Lost files, the drive, the scan, the results, through MainForm's wiring.

@@ -30,9 +30,8 @@ namespace Extractor.HardDrive
             try
             {
                 // A FAT boot sector says its sector size; other disks keep 512.
-                var boot = FileSystem.ReadAt(path, (long)offset, 512);
-                int bps = boot[11] | boot[12] << 8;
-                if ((boot[0] == 0xEB || boot[0] == 0xE9) && bps >= 512 && bps <= 4096 && (bps & (bps - 1)) == 0) BytesPerSector = bps;
+                int bps = FatFileSystem.SectorSize(FileSystem.ReadAt(path, (long)offset, 512));
+                if (bps > 0) BytesPerSector = bps;
             }
             catch (Exception exc) { Log.Write(exc); }
         }

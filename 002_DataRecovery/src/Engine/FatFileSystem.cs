@@ -33,11 +33,20 @@ namespace Extractor.HardDrive
             using (var s = Open()) Read(s, reserved * sectorSize, fat, fat.Length);
         }
 
+        /// <summary>
+        /// The sector size a FAT boot sector gives, or 0 when it is not one.
+        /// </summary>
+        internal static int SectorSize(byte[] b)
+        {
+            long bps = LE(b, 11, 2);
+            return (b[0] == 0xEB || b[0] == 0xE9) && bps >= 512 && bps <= 4096 && (bps & (bps - 1)) == 0 ? (int)bps : 0;
+        }
+
         internal static FileSystem Detect(string path, long offset, long size)
         {
             var b = ReadAt(path, offset, 512);
-            long bps = LE(b, 11, 2), spc = b[13];
-            if ((b[0] != 0xEB && b[0] != 0xE9) || bps < 512 || bps > 4096 || (bps & (bps - 1)) != 0 || spc == 0 || (spc & (spc - 1)) != 0 ||
+            long spc = b[13];
+            if (SectorSize(b) == 0 || spc == 0 || (spc & (spc - 1)) != 0 ||
                 LE(b, 14, 2) == 0 || b[16] == 0 || LE(b, 22, 2) + LE(b, 36, 4) == 0 || LE(b, 19, 2) + LE(b, 32, 4) == 0) return null;
             var fs = new FatFileSystem(path, offset, size, b);
             return fs.clusters > 0 ? fs : null;

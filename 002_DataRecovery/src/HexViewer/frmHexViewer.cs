@@ -43,13 +43,7 @@ namespace DataRecovery.HexViewer
             else
             {
                 Text = drive.GetDriveName();
-                using (var stream = new FileStream(drive.GetPath(), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                {
-                    stream.Position = (long)drive.StartingOffset;
-                    var buffer = new byte[Math.Min(drive.BytesPerSector * 64, (long)drive.Size)];
-                    Array.Resize(ref buffer, stream.Read(buffer, 0, buffer.Length));
-                    hexBox.Data = buffer;
-                }
+                hexBox.Data = FileSystem.ReadAt(drive.GetPath(), (long)drive.StartingOffset, (int)Math.Min(drive.BytesPerSector * 64, (long)drive.Size));
             }
         }
     }

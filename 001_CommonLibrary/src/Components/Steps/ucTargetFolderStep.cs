@@ -63,15 +63,15 @@ namespace CommonLibrary.Components.Steps
             {
                 error = allowEmpty ? null : Strings.MESSAGE_FOLDEREMPTY;
             }
-            else if (!Directory.Exists(folder))
+            else if (!Directory.Exists(folder) && !createMissing)
             {
-                error = createMissing ? null : Strings.MESSAGE_FOLDERNOTFOUND;
+                error = Strings.MESSAGE_FOLDERNOTFOUND;
+            }
+            else
+            {
                 try
                 {
-                    if (createMissing)
-                    {
-                        Directory.CreateDirectory(folder);
-                    }
+                    Directory.CreateDirectory(folder);
                 }
                 catch (Exception exc)
                 {
