@@ -119,6 +119,37 @@ namespace Tests.LostFiles
                 Assert.Same(form.stepRawType, form.Wizard.CurrentStep);
                 form.Wizard.wizardControl.btnBack.PerformClick();
                 Assert.Same(step, form.Wizard.CurrentStep);
+                // The page rebuilt its tree: selecting the same file again shows its picture again,
+                // and so does selecting it while another file is still being read.
+                var big = step.tree.FindNodeByTag(Find(step, Named("big.bin")));
+                var pic = step.tree.FindNodeByTag(Find(step, Named("pic.png")));
+                foreach (var before in new[] { null, big })
+                {
+                    var shown = Ui.Find<PictureBox>(step.preview).Single(p => p.Image?.Width == 40);
+                    step.tree.SelectedNode = before;
+                    step.tree.SelectedNode = pic;
+                    Assert.True(Shows<PictureBox>(step, p => p != shown && p.Image?.Width == 40));
+                }
+            });
+        }
+
+        [Fact]
+        public void PreviewOfAnUnreadableDriveSaysNotAvailable()
+        {
+            Ui.Run(() =>
+            {
+                var step = OpenResults();
+                var pic = step.tree.FindNodeByTag(Find(step, Named("pic.png")));
+                File.Move(Image, Image + ".gone");
+                try
+                {
+                    step.tree.SelectedNode = pic;
+                    Assert.True(Ui.WaitFor(() => Ui.Find<Label>(step.preview).Any(l => l.Visible && l.Text == "Not available")));
+                }
+                finally
+                {
+                    File.Move(Image + ".gone", Image);
+                }
             });
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
@@ -47,6 +48,7 @@ namespace DataRecovery.Components.Preview
         void ucPreviewFile_Disposed(object sender, EventArgs e)
         {
             KillThread();
+            timer.Dispose();
         }
 
         public void KillThread()
@@ -67,9 +69,13 @@ namespace DataRecovery.Components.Preview
         private System.Windows.Forms.Timer timer = null;
         private long previewSize = 0;
         public ulong previousReference = ulong.MaxValue;
+        private MemoryStream previousData = null;
+        private Signatures.FileSignatures previousSignature = null;
+        private bool restart = false;
         /// <summary>
         /// Cancels recovery on the previously selected drive first, so its running read ends. A new
-        /// read starts only if no thread is Running; otherwise just the element is stored.
+        /// read starts only if no thread is alive; otherwise the element is stored and ShowPreview
+        /// starts its read once the running one ends.
         /// </summary>
         public void Init(Drive _drive, FileSystemElement _fileSystemElement)
         {
@@ -83,7 +89,7 @@ namespace DataRecovery.Components.Preview
                 this.drive = _drive;
                 this.fileSystemElement = _fileSystemElement;
 
-                if (fileSystemElement != null && (thread == null || thread.ThreadState != ThreadState.Running))
+                if (fileSystemElement != null && (thread == null || !thread.IsAlive))
                 {
                     bpLoading.Visible = true;
                     pbLoading.Value = 0;
@@ -97,6 +103,7 @@ namespace DataRecovery.Components.Preview
                     // Polls progress every 50 ms on the UI thread until ShowPreview stops it.
                     timer.Start();
                 }
+                else if (fileSystemElement != null) { restart = true; }
                 else { lblProgress.Text = "Not available"; }
             }
             catch (Exception exc) { Log.Write(exc); }
@@ -121,14 +128,17 @@ namespace DataRecovery.Components.Preview
 
         /// <summary>
         /// Runs on the worker thread. It reads a short header to detect the type, rereads images up
-        /// to previewSize, then hands the data to the UI thread.
+        /// to previewSize, then hands the data to the UI thread, or null when the read failed.
         /// </summary>
         private void Preview()
         {
+            // Init may replace the fields while this read runs, so it keeps the ones it began with.
+            Drive drive = this.drive;
+            FileSystemElement fileSystemElement = this.fileSystemElement;
+            MemoryStream fileData = new MemoryStream();
+            Signatures.FileSignatures signature = new Signatures.FileSignatures();
             try
             {
-                MemoryStream fileData = new MemoryStream();
-                Signatures.FileSignatures signature = new Signatures.FileSignatures();
                 if ((drive != null) && (drive.fileSystem != null) && (fileSystemElement != null) && (previousReference != fileSystemElement.FileReference))
                 {
                     //заполням fileData и обновляем сигнатуру (для файловых структур) если это не папка
@@ -137,7 +147,8 @@ namespace DataRecovery.Components.Preview
                         // Five sectors, for example 2560 bytes with 512-byte sectors, cover type
                         // detection and the one-sector text view.
                         drive.fileSystem.RecoverFile(fileSystemElement, null, out fileData, drive.BytesPerSector * 5);
-                        fileSystemElement.SignatureID = SignatureTypeDetect.GetFileType(fileData, fileSystemElement).ID;
+                        signature = SignatureTypeDetect.GetFileType(fileData, fileSystemElement);
+                        fileSystemElement.SignatureID = signature.ID;
                         if (fileSystemElement.SignatureID >= 0 && Signatures.SignaturesList.ContainsKey(fileSystemElement.SignatureID))
                         {
                             signature = Signatures.SignaturesList[fileSystemElement.SignatureID];
@@ -157,24 +168,50 @@ namespace DataRecovery.Components.Preview
                         }
                     }
                     // Recorded after reading, so selecting the same element again skips the disk
-                    // read.
+                    // read and shows the data kept from it.
                     previousReference = fileSystemElement.FileReference;
+                    previousData = fileData;
+                    previousSignature = signature;
                 }
-                try
+                else if (fileSystemElement != null && previousReference == fileSystemElement.FileReference)
                 {
-                    ControlSafeInvoker.SafeInvoke(this, (MethodInvoker)delegate()
-                    {
-                        ShowPreview(fileData, signature);
-                    }, true);
+                    fileData = new MemoryStream(previousData.ToArray());
+                    signature = previousSignature;
                 }
-                catch { }
             }
-            catch (Exception exc) { Log.Write(exc); }
+            catch (Exception exc) { Log.Write(exc); fileData = null; }
+            try
+            {
+                ControlSafeInvoker.SafeInvoke(this, (MethodInvoker)delegate()
+                {
+                    ShowPreview(fileData, signature);
+                }, true);
+            }
+            catch { }
         }
 
         private void ShowPreview(MemoryStream fileData, Signatures.FileSignatures signature)
         {
             timer.Stop();
+            // This read is over. One that Init cancelled is read again for the element selected now.
+            thread = null;
+            if (restart)
+            {
+                restart = false;
+                previousReference = ulong.MaxValue;
+                Init(drive, fileSystemElement);
+                return;
+            }
+            if (fileData == null)
+            {
+                lblProgress.Text = "Not available";
+                return;
+            }
+            foreach (Control old in bpPreview.Controls.Cast<Control>().ToList())
+            {
+                if (old is PictureBox && ((PictureBox)old).Image != null) ((PictureBox)old).Image.Dispose();
+                old.Dispose();
+            }
             bpPreview.Controls.Clear();
             bool add = false;
             if (fileData != null && fileSystemElement.IsFile)
