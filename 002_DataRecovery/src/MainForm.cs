@@ -103,24 +103,14 @@ namespace DataRecovery
                         // prompts again.
                         if (newVersion != skipVersion)
                         {
-                            // Each version is reduced to the sum of its numeric parts, and parts
-                            // that do not parse add 0. For example, a current "1.2.3" sums to 6
-                            // and a reply of "1.2.4" sums to 7, so the new-version form is shown.
-                            for (var i = 0; i < current.Length; i++)
+                            // The numeric parts are compared in order up to the first that
+                            // differs; a missing part or one that does not parse counts 0. For
+                            // example, a current "1.9.0" and a reply of "2.0.1" differ first in 1
+                            // against 2, so the new-version form is shown.
+                            for (var i = 0; i < Math.Max(current.Length, newversion.Length) && majorNewVersion == majorVersion; i++)
                             {
-                                var cur = 0;
-                                if (Int32.TryParse(current[i], out cur))
-                                {
-                                    majorVersion += cur;
-                                }
-                            }
-                            for (var i = 0; i < newversion.Length; i++)
-                            {
-                                var nnn = 0;
-                                if (Int32.TryParse(newversion[i], out nnn))
-                                {
-                                    majorNewVersion += nnn;
-                                }
+                                if (i >= current.Length || !Int32.TryParse(current[i], out majorVersion)) majorVersion = 0;
+                                if (i >= newversion.Length || !Int32.TryParse(newversion[i], out majorNewVersion)) majorNewVersion = 0;
                             }
                             if (majorNewVersion > majorVersion)
                             {
@@ -179,7 +169,7 @@ namespace DataRecovery
                 var ext = string.IsNullOrEmpty(key.extension) ? " " : key.extension.ToLower();
                 var defFormats = "*.gif;*.tif;*.bmp;*.jpg;*.jpeg;*.png;*.psd;*.wmf;*.cr2;*.dng;*.raf;*.erf;*.raw;*.nef;*.orf;" +
                                  "*.avi;*.swf;*.mpg;*.mpeg;*.rm;*.wmv;*.mov;*.3gp;*.asf;*.mp4;*.m4v;*.flv";
-                if (defFormats.Contains("*." + ext))
+                if ((defFormats + ";").Contains("*." + ext + ";"))
                 {
                     supportedSignatures.Add(key.ID, Signatures.SignaturesList[key.ID]);
                 }
@@ -331,7 +321,7 @@ namespace DataRecovery
 
             stepDamagedSettings.StepTitle = Strings.STEPWELCOME_ACT4_TITLE;
             stepDamagedSettings.StepTitleDescription = Strings.STEPCOPYDAMAGED_STEP3_TITLEDES;
-            stepDamagedSettings.BackStep = stepDamagedExplorer.Name;
+            stepDamagedSettings.BackStep = stepDamagedTarget.Name;
             stepDamagedSettings.NextStep = stepDamagedProgress.Name;
             stepDamagedSettings.BeforeStepChange += StepDamagedSettings_BeforeStepChange;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Extractor.HardDrive;
 using DataRecovery.Forms.Recovery;
+using LogLibrary;
 
 namespace DataRecovery.Classes
 {
@@ -15,8 +16,7 @@ namespace DataRecovery.Classes
         public static bool isRecovered = false;
         /// <summary>
         /// Does nothing when parent is null or no files are given. The recovery form opens only
-        /// after the path dialog returns OK. Any exception is swallowed, so callers get no failure
-        /// signal.
+        /// after the path dialog returns OK. An exception is logged and shown to the user.
         /// </summary>
         public static void Go(Dictionary<FileSystem, List<FileSystemElement>> _files, Control parent)
         {
@@ -41,8 +41,10 @@ namespace DataRecovery.Classes
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception exc)
             {
+                Log.Write(exc);
+                MessageBox.Show(parent, exc.Message, CommonLibrary.Strings.MESSAGE_TITLE_ERROR);
             }
         }
     }

@@ -49,10 +49,12 @@ namespace DataRecovery.Steps
         
         private void btnBrowse_Click(object sender, EventArgs e)
         {
-            var dlg = new OpenFileDialog();
-            if (dlg.ShowDialog(this) == DialogResult.OK)
+            using (var dlg = new OpenFileDialog())
             {
-                tbFolderPath.Text = dlg.FileName;
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                {
+                    tbFolderPath.Text = dlg.FileName;
+                }
             }
         }
 

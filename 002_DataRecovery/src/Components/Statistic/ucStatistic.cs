@@ -90,8 +90,8 @@ namespace DataRecovery.Components.Statistic
             Bitmap test = new Bitmap(e.Bounds.Width, e.Bounds.Height);
             Graphics gr = Graphics.FromImage(test);
             Font smallFont = new Font(Font.FontFamily, 7);
-            SizeF extSmallFontSize = CreateGraphics().MeasureString("A", smallFont);
-            SizeF extFontSize = CreateGraphics().MeasureString("A", Font);
+            SizeF extSmallFontSize = e.Graphics.MeasureString("A", smallFont);
+            SizeF extFontSize = e.Graphics.MeasureString("A", Font);
             Classes.Statistic.StatisticExt ext = e.Item.Tag as Classes.Statistic.StatisticExt;
             e.Graphics.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.Half;
             e.Graphics.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceOver;
@@ -114,7 +114,7 @@ namespace DataRecovery.Components.Statistic
                         // Each pass drops three characters. With three or fewer left, the text
                         // becomes empty. For example, "jpeg" that does not fit becomes "j", and
                         // then "j..." below.
-                        while (CreateGraphics().MeasureString(s, Font).Width > rr.Width)
+                        while (e.Graphics.MeasureString(s, Font).Width > rr.Width)
                         {
                             if (s.Length > 3) s = ext.ext.Remove(s.Length - 3);
                             else { s = ""; break; }
@@ -126,7 +126,7 @@ namespace DataRecovery.Components.Statistic
                     break;
                 case 1:
                     string maxExistsCount = statistic.maxExistsCount.ToString();
-                    int strMaxExistWidth = (int)CreateGraphics().MeasureString(maxExistsCount, Font).Width;
+                    int strMaxExistWidth = (int)e.Graphics.MeasureString(maxExistsCount, Font).Width;
                     // Leaves 12 px of padding plus room for the widest count label, so the label
                     // after the longest bar still fits. The bar is never narrower than 20 px.
                     // Example: a 300 px cell with a 20 px label gives 268.
@@ -143,12 +143,12 @@ namespace DataRecovery.Components.Statistic
                     // sizes are raised to at least 1.
                     if (existCountRect.Width == 0) existCountRect.Width = 1;
                     if (existCountRect.Height == 0) existCountRect.Height = 1;
-                    System.Drawing.Drawing2D.LinearGradientBrush b1 = new System.Drawing.Drawing2D.LinearGradientBrush(existCountRect, Color.FromArgb(102, 161, 204), Color.FromArgb(127, 201, 255), 0, false);
-                    e.Graphics.FillRectangle(b1, existCountRect);
+                    using (System.Drawing.Drawing2D.LinearGradientBrush b1 = new System.Drawing.Drawing2D.LinearGradientBrush(existCountRect, Color.FromArgb(102, 161, 204), Color.FromArgb(127, 201, 255), 0, false))
+                        e.Graphics.FillRectangle(b1, existCountRect);
                     // The bar starts at Left+5, so the label sits 5 px past the bar's end.
                     e.Graphics.DrawString(ext.countExists.ToString(), smallFont, textBrush, new Point(e.Bounds.Left + 10 + barExistWidth, e.Bounds.Top + 2));
                     string maxExistsSize = Utils.SizeToStr(statistic.maxExistsSize);
-                    int strMaxExistSizeWidth = (int)CreateGraphics().MeasureString(maxExistsSize, Font).Width;
+                    int strMaxExistSizeWidth = (int)e.Graphics.MeasureString(maxExistsSize, Font).Width;
                     int barMaxExistSizeWidth = e.Bounds.Width - 12 - strMaxExistSizeWidth;
                     if (barMaxExistSizeWidth <= 20) barMaxExistSizeWidth = 20;
                     // The division happens before the cast to int.
@@ -157,33 +157,38 @@ namespace DataRecovery.Components.Statistic
                     Rectangle existSizeRect = new Rectangle(e.Bounds.Left + 5, e.Bounds.Top + 3 + (int)extSmallFontSize.Height, barExistSizeWidth, (int)extSmallFontSize.Height);
                     // Types with nothing found still show a 1-pixel mark.
                     if (existSizeRect.Width <= 0) existSizeRect.Width = 1;
-                    e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(0, 127, 127)), existSizeRect);
+                    using (SolidBrush sizeBrush = new SolidBrush(Color.FromArgb(0, 127, 127)))
+                        e.Graphics.FillRectangle(sizeBrush, existSizeRect);
                     e.Graphics.DrawString(Utils.SizeToStr(ext.sizeExists), smallFont, textBrush, new Point(e.Bounds.Left + 10 + barExistSizeWidth, e.Bounds.Top + 3 + (int)extSmallFontSize.Height));
                     break;
                 // Same layout as column 1, using the deleted counts and sizes.
                 case 2:
                     string maxDeletedCount = statistic.maxDeletedCount.ToString();
-                    int strMaxDeletedWidth = (int)CreateGraphics().MeasureString(maxDeletedCount, Font).Width;
+                    int strMaxDeletedWidth = (int)e.Graphics.MeasureString(maxDeletedCount, Font).Width;
                     int barMaxDeletedWidth = e.Bounds.Width - 12 - strMaxDeletedWidth;
                     if (barMaxDeletedWidth <= 20) barMaxDeletedWidth = 20;
                     int barDeletedWidth = ext.countDeleted * barMaxDeletedWidth / Math.Max(1, statistic.maxDeletedCount);
                     Rectangle deletedCountRect = new Rectangle(e.Bounds.Left + 5, e.Bounds.Top + 2, barDeletedWidth, (int)extSmallFontSize.Height);
                     if (deletedCountRect.Width == 0) deletedCountRect.Width = 1;
                     if (deletedCountRect.Height == 0) deletedCountRect.Height = 1;
-                    System.Drawing.Drawing2D.LinearGradientBrush b2 = new System.Drawing.Drawing2D.LinearGradientBrush(deletedCountRect, Color.FromArgb(102, 161, 204), Color.FromArgb(127, 201, 255), 0, false);
-                    e.Graphics.FillRectangle(b2, deletedCountRect);
+                    using (System.Drawing.Drawing2D.LinearGradientBrush b2 = new System.Drawing.Drawing2D.LinearGradientBrush(deletedCountRect, Color.FromArgb(102, 161, 204), Color.FromArgb(127, 201, 255), 0, false))
+                        e.Graphics.FillRectangle(b2, deletedCountRect);
                     e.Graphics.DrawString(ext.countDeleted.ToString(), smallFont, textBrush, new Point(e.Bounds.Left + 10 + barDeletedWidth, e.Bounds.Top + 2));
                     string MaxDeletedSize = Utils.SizeToStr(statistic.maxDeletedSize);
-                    int strMaxDeletedSizeWidth = (int)CreateGraphics().MeasureString(MaxDeletedSize, Font).Width;
+                    int strMaxDeletedSizeWidth = (int)e.Graphics.MeasureString(MaxDeletedSize, Font).Width;
                     int barMaxDeletedSizeWidth = e.Bounds.Width - 12 - strMaxDeletedSizeWidth;
                     if (barMaxDeletedSizeWidth <= 20) barMaxDeletedSizeWidth = 20;
                     int barDeletedSizeWidth = (int)(ext.sizeDeleted * barMaxDeletedSizeWidth / Math.Max(1, statistic.maxDeletedSize));
                     Rectangle deletedRect = new Rectangle(e.Bounds.Left + 5, e.Bounds.Top + 3 + (int)extSmallFontSize.Height, barDeletedSizeWidth, (int)extSmallFontSize.Height);
                     if (deletedRect.Width <= 0) deletedRect.Width = 1;
-                    e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(0, 127, 127)), deletedRect);
+                    using (SolidBrush sizeBrush = new SolidBrush(Color.FromArgb(0, 127, 127)))
+                        e.Graphics.FillRectangle(sizeBrush, deletedRect);
                     e.Graphics.DrawString(Utils.SizeToStr(ext.sizeDeleted), smallFont, textBrush, new Point(e.Bounds.Left + 10 + barDeletedSizeWidth, e.Bounds.Top + 3 + (int)extSmallFontSize.Height));
                     break;
             }
+            smallFont.Dispose();
+            gr.Dispose();
+            test.Dispose();
         }
 
         private void statView_DrawItem(object sender, DrawListViewItemEventArgs e)
