@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
@@ -18,29 +17,16 @@ namespace Tests.LostFiles
 {
     public class LostFilesTests
     {
-        private static readonly string Dir = Path.Combine(Ui.Home, "lost");
-        private static readonly byte[] Deleted = Picture(Color.Red);
+        private static readonly string Dir = Directory.CreateDirectory(Path.Combine(Ui.Home, "lost")).FullName;
+        private static readonly byte[] Deleted = Disk.Picture(Dir, "del.png", ImageFormat.Png, 41);
         private static readonly string Image = MakeImage();
-
-        private static byte[] Picture(Color color)
-        {
-            using (var bmp = new Bitmap(40, 30))
-            using (var ms = new MemoryStream())
-            {
-                Graphics.FromImage(bmp).Clear(color);
-                bmp.Save(ms, ImageFormat.Png);
-                return ms.ToArray();
-            }
-        }
 
         // A FAT disk without a partition table: DCIM holds pic.png, big.bin (over the trial's
         // limit), the deleted del.png and SUB with sub.png.
         private static string MakeImage()
         {
-            Directory.CreateDirectory(Dir);
-            File.WriteAllBytes(Path.Combine(Dir, "pic.png"), Picture(Color.Blue));
-            File.WriteAllBytes(Path.Combine(Dir, "del.png"), Deleted);
-            File.WriteAllBytes(Path.Combine(Dir, "sub.png"), Picture(Color.Green));
+            Disk.Picture(Dir, "pic.png", ImageFormat.Png, 40);
+            Disk.Picture(Dir, "sub.png", ImageFormat.Png, 42);
             var big = new byte[1536 * 1024];
             new Random(1).NextBytes(big);
             File.WriteAllBytes(Path.Combine(Dir, "big.bin"), big);
