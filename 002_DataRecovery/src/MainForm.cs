@@ -94,10 +94,10 @@ namespace DataRecovery
                     var newVersion = e.Result.ToString();
                     if (!string.IsNullOrEmpty(newVersion))
                     {
-                        var majorVersion = 0;
-                        var majorNewVersion = 0;
-                        var current = ProgrammInfo.Instance.Version.Split('.');
-                        var newversion = newVersion.Split('.');
+                        var currentPart = 0;
+                        var newPart = 0;
+                        var currentParts = ProgrammInfo.Instance.Version.Split('.');
+                        var newParts = newVersion.Split('.');
                         var skipVersion = VersionSettings.GetSettings().SkipVersion;
                         // A version the user chose to skip is matched as an exact string and never
                         // prompts again.
@@ -107,12 +107,12 @@ namespace DataRecovery
                             // differs; a missing part or one that does not parse counts 0. For
                             // example, a current "1.9.0" and a reply of "2.0.1" differ first in 1
                             // against 2, so the new-version form is shown.
-                            for (var i = 0; i < Math.Max(current.Length, newversion.Length) && majorNewVersion == majorVersion; i++)
+                            for (var i = 0; i < Math.Max(currentParts.Length, newParts.Length) && newPart == currentPart; i++)
                             {
-                                if (i >= current.Length || !Int32.TryParse(current[i], out majorVersion)) majorVersion = 0;
-                                if (i >= newversion.Length || !Int32.TryParse(newversion[i], out majorNewVersion)) majorNewVersion = 0;
+                                if (i >= currentParts.Length || !Int32.TryParse(currentParts[i], out currentPart)) currentPart = 0;
+                                if (i >= newParts.Length || !Int32.TryParse(newParts[i], out newPart)) newPart = 0;
                             }
-                            if (majorNewVersion > majorVersion)
+                            if (newPart > currentPart)
                             {
                                 // Non-modal and owned by this form, so the wizard stays usable.
                                 var frm = new NewVersionForm(newVersion);
@@ -162,16 +162,14 @@ namespace DataRecovery
         public void CreateSignatureList()
         {
             Dictionary<Int32, Signatures.FileSignatures> supportedSignatures = new Dictionary<Int32, Signatures.FileSignatures>();
-            foreach (var key in Signatures.SignaturesList.Values)
+            foreach (var signature in Signatures.SignaturesList.Values)
             {
                 // An entry with no extension becomes " ", and "*. " is not in the list, so such
                 // signatures are never included.
-                var ext = string.IsNullOrEmpty(key.extension) ? " " : key.extension.ToLower();
-                var defFormats = "*.gif;*.tif;*.bmp;*.jpg;*.jpeg;*.png;*.psd;*.wmf;*.cr2;*.dng;*.raf;*.erf;*.raw;*.nef;*.orf;" +
-                                 "*.avi;*.swf;*.mpg;*.mpeg;*.rm;*.wmv;*.mov;*.3gp;*.asf;*.mp4;*.m4v;*.flv";
-                if ((defFormats + ";").Contains("*." + ext + ";"))
+                var ext = string.IsNullOrEmpty(signature.extension) ? " " : signature.extension.ToLower();
+                if ((Extensions.extension + ";").Contains("*." + ext + ";"))
                 {
-                    supportedSignatures.Add(key.ID, Signatures.SignaturesList[key.ID]);
+                    supportedSignatures.Add(signature.ID, signature);
                 }
             }
 
@@ -192,12 +190,9 @@ namespace DataRecovery
             {
                 ExtensionsHelper.LoadExtensions();
             }
-            var defFormats = "*.gif;*.tif;*.bmp;*.jpg;*.jpeg;*.png;*.psd;*.wmf;*.cr2;*.dng;*.raf;*.erf;*.raw;*.nef;*.orf;" +
-                "*.avi;*.swf;*.mpg;*.mpeg;*.rm;*.wmv;*.mov;*.3gp;*.asf;*.mp4;*.m4v;*.flv";
-            var defFormatsArray = new List<String>(defFormats.Split(';'));
-            // The same extension list as in CreateSignatureList. Keep both lists in step so the
-            // loaded set and the supported set agree.
-            Signatures.LoadSignatures(defFormatsArray);
+            // The same extension list as in CreateSignatureList, so the loaded set and the
+            // supported set agree.
+            Signatures.LoadSignatures(new List<String>(Extensions.extension.Split(';')));
 
             Recovery.isRecovered = false;
             SignaturesHelper.Init(null);
@@ -396,15 +391,15 @@ namespace DataRecovery
             {
                 case ProgrammMode.LostRecovery:
                 case ProgrammMode.RawRecovery:
-                        ((StepRegistration)step).NextStep = stepDrives.Name;
+                        step.NextStep = stepDrives.Name;
                         stepFinish.BackStep = stepResult.Name;
                         break;
                 case ProgrammMode.ImageRecovery:
-                    ((StepRegistration)step).NextStep = stepImage.Name;
+                    step.NextStep = stepImage.Name;
                     stepFinish.BackStep = stepResult.Name;
                     break;
                 case ProgrammMode.DamagedDrive:
-                    ((StepRegistration)step).NextStep = stepDamagedExplorer.Name;
+                    step.NextStep = stepDamagedExplorer.Name;
                     stepFinish.BackStep = stepDamagedProgress.Name;
                     break;
             }
