@@ -87,8 +87,6 @@ namespace DataRecovery.Components.Statistic
 
         private void statView_DrawSubItem(object sender, DrawListViewSubItemEventArgs e)
         {
-            Bitmap test = new Bitmap(e.Bounds.Width, e.Bounds.Height);
-            Graphics gr = Graphics.FromImage(test);
             Font smallFont = new Font(Font.FontFamily, 7);
             SizeF extSmallFontSize = e.Graphics.MeasureString("A", smallFont);
             SizeF extFontSize = e.Graphics.MeasureString("A", Font);
@@ -100,28 +98,28 @@ namespace DataRecovery.Components.Statistic
             {
                 case 0:
                     // Centres a 16-pixel icon vertically. imageList1's 1x28 images make rows 28
-                    // high, so top1 = Top + 14 - 8 = Top + 6.
-                    int top1 = e.Bounds.Height / 2 - 8 + e.Bounds.Top;
-                    int top2 = e.Bounds.Height / 2 - (int)extFontSize.Height / 2 + e.Bounds.Top;
-                    int top3 = e.Bounds.Height / 2 - (int)extFontSize.Height / 2;
-                    e.Graphics.DrawImage((Image)(CommonLibrary.Helpers.ExtensionsHelper.GetDescription(ext.ext).ico), 5, top1);
+                    // high, so iconTop = Top + 14 - 8 = Top + 6.
+                    int iconTop = e.Bounds.Height / 2 - 8 + e.Bounds.Top;
+                    int textTop = e.Bounds.Height / 2 - (int)extFontSize.Height / 2 + e.Bounds.Top;
+                    int textInset = e.Bounds.Height / 2 - (int)extFontSize.Height / 2;
+                    e.Graphics.DrawImage(ExtensionsHelper.GetDescription(ext.ext).ico, 5, iconTop);
                     // Text starts at x 26, to the right of the icon drawn at x 5. The height is
-                    // cut by top3 at top and bottom, which centres the text.
-                    Rectangle rr = new Rectangle(26, top2, e.Bounds.Width - 27, e.Bounds.Height - top3 * 2);
-                    if (rr.Width > 0)
+                    // cut by textInset at top and bottom, which centres the text.
+                    Rectangle textRect = new Rectangle(26, textTop, e.Bounds.Width - 27, e.Bounds.Height - textInset * 2);
+                    if (textRect.Width > 0)
                     {
-                        string s = ext.ext;
+                        string text = ext.ext;
                         // Each pass drops three characters. With three or fewer left, the text
                         // becomes empty. For example, "jpeg" that does not fit becomes "j", and
                         // then "j..." below.
-                        while (e.Graphics.MeasureString(s, Font).Width > rr.Width)
+                        while (e.Graphics.MeasureString(text, Font).Width > textRect.Width)
                         {
-                            if (s.Length > 3) s = ext.ext.Remove(s.Length - 3);
-                            else { s = ""; break; }
-                            if (s.Length == 0) break;
+                            if (text.Length > 3) text = ext.ext.Remove(text.Length - 3);
+                            else { text = ""; break; }
+                            if (text.Length == 0) break;
                         }
-                        if (s.Length < ext.ext.Length) s += "...";
-                        e.Graphics.DrawString(s, Font, textBrush, rr);
+                        if (text.Length < ext.ext.Length) text += "...";
+                        e.Graphics.DrawString(text, Font, textBrush, textRect);
                     }
                     break;
                 case 1:
@@ -143,8 +141,8 @@ namespace DataRecovery.Components.Statistic
                     // sizes are raised to at least 1.
                     if (existCountRect.Width == 0) existCountRect.Width = 1;
                     if (existCountRect.Height == 0) existCountRect.Height = 1;
-                    using (System.Drawing.Drawing2D.LinearGradientBrush b1 = new System.Drawing.Drawing2D.LinearGradientBrush(existCountRect, Color.FromArgb(102, 161, 204), Color.FromArgb(127, 201, 255), 0, false))
-                        e.Graphics.FillRectangle(b1, existCountRect);
+                    using (System.Drawing.Drawing2D.LinearGradientBrush countBrush = new System.Drawing.Drawing2D.LinearGradientBrush(existCountRect, Color.FromArgb(102, 161, 204), Color.FromArgb(127, 201, 255), 0, false))
+                        e.Graphics.FillRectangle(countBrush, existCountRect);
                     // The bar starts at Left+5, so the label sits 5 px past the bar's end.
                     e.Graphics.DrawString(ext.countExists.ToString(), smallFont, textBrush, new Point(e.Bounds.Left + 10 + barExistWidth, e.Bounds.Top + 2));
                     string maxExistsSize = Utils.SizeToStr(statistic.maxExistsSize);
@@ -171,11 +169,11 @@ namespace DataRecovery.Components.Statistic
                     Rectangle deletedCountRect = new Rectangle(e.Bounds.Left + 5, e.Bounds.Top + 2, barDeletedWidth, (int)extSmallFontSize.Height);
                     if (deletedCountRect.Width == 0) deletedCountRect.Width = 1;
                     if (deletedCountRect.Height == 0) deletedCountRect.Height = 1;
-                    using (System.Drawing.Drawing2D.LinearGradientBrush b2 = new System.Drawing.Drawing2D.LinearGradientBrush(deletedCountRect, Color.FromArgb(102, 161, 204), Color.FromArgb(127, 201, 255), 0, false))
-                        e.Graphics.FillRectangle(b2, deletedCountRect);
+                    using (System.Drawing.Drawing2D.LinearGradientBrush countBrush = new System.Drawing.Drawing2D.LinearGradientBrush(deletedCountRect, Color.FromArgb(102, 161, 204), Color.FromArgb(127, 201, 255), 0, false))
+                        e.Graphics.FillRectangle(countBrush, deletedCountRect);
                     e.Graphics.DrawString(ext.countDeleted.ToString(), smallFont, textBrush, new Point(e.Bounds.Left + 10 + barDeletedWidth, e.Bounds.Top + 2));
-                    string MaxDeletedSize = Utils.SizeToStr(statistic.maxDeletedSize);
-                    int strMaxDeletedSizeWidth = (int)e.Graphics.MeasureString(MaxDeletedSize, Font).Width;
+                    string maxDeletedSize = Utils.SizeToStr(statistic.maxDeletedSize);
+                    int strMaxDeletedSizeWidth = (int)e.Graphics.MeasureString(maxDeletedSize, Font).Width;
                     int barMaxDeletedSizeWidth = e.Bounds.Width - 12 - strMaxDeletedSizeWidth;
                     if (barMaxDeletedSizeWidth <= 20) barMaxDeletedSizeWidth = 20;
                     int barDeletedSizeWidth = (int)(ext.sizeDeleted * barMaxDeletedSizeWidth / Math.Max(1, statistic.maxDeletedSize));
@@ -187,8 +185,6 @@ namespace DataRecovery.Components.Statistic
                     break;
             }
             smallFont.Dispose();
-            gr.Dispose();
-            test.Dispose();
         }
 
         private void statView_DrawItem(object sender, DrawListViewItemEventArgs e)
