@@ -162,9 +162,7 @@ namespace DataRecovery.Classes
                                            currentSelected.CheckState;
                         resFileNode.FileName = resFile.Name;
                         resFileNode.FileSize = Utils.SizeToStr(resFile.Size);
-                        ExtensionsHelper.FileDescription fileDescription =
-                            ExtensionsHelper.GetDescription(resFile.Extension);
-                        resFileNode.Image = fileDescription.ico;
+                        resFileNode.Image = ExtensionsHelper.GetDescription(resFile.Extension).ico;
                         if (resFile.IsDeleted)
                         {
                             resFileNode.DeletedMarker = marker;
@@ -226,9 +224,7 @@ namespace DataRecovery.Classes
                                                    currentSelected.CheckState;
                                 resFileNode.FileName = fsItem.Name;
                                 resFileNode.FileSize = Utils.SizeToStr(fsItem.Size);
-                                ExtensionsHelper.FileDescription fileDescription1 =
-                                    ExtensionsHelper.GetDescription(fsItem.Extension);
-                                resFileNode.Image = fileDescription1.ico;
+                                resFileNode.Image = ExtensionsHelper.GetDescription(fsItem.Extension).ico;
                                 if (fsItem.IsDeleted)
                                 {
                                     resFileNode.DeletedMarker = marker;

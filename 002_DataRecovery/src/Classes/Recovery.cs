@@ -28,8 +28,7 @@ namespace DataRecovery.Classes
                     {
                         using (frmRecoveryPath frmRPath = new frmRecoveryPath())
                         {
-                            DialogResult dr = frmRPath.ShowDialog(parent);
-                            if (dr == DialogResult.OK)
+                            if (frmRPath.ShowDialog(parent) == DialogResult.OK)
                             {
                                 using (frmRecovery frmRecovery = new frmRecovery(_files))
                                 {

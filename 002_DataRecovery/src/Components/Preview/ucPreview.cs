@@ -51,7 +51,7 @@ namespace DataRecovery.Components.Preview
             if (drive != null && element != null)
             {
                 // Folders are passed as null, so only a file element is handed to the hex viewer.
-                frmHexViewer hexViewerForm = new frmHexViewer(drive, element != null && element.IsFile ? element : null);
+                frmHexViewer hexViewerForm = new frmHexViewer(drive, element.IsFile ? element : null);
                 hexViewerForm.ShowDialog(this);
             }
         }

@@ -214,7 +214,7 @@ namespace DataRecovery.Components.Preview
             }
             bpPreview.Controls.Clear();
             bool add = false;
-            if (fileData != null && fileSystemElement.IsFile)
+            if (fileSystemElement.IsFile)
             {
                 // Writes the signature ID back to the element. A negative ID goes straight to the
                 // text view.
