@@ -53,7 +53,7 @@ namespace Tests
                 var form = Ui.StartMainForm();
                 Ui.Next(form);
                 Ui.Next(form);
-                form.stepImage.tbFolderPath.Text = img;
+                form.stepImage.tbFilePath.Text = img;
                 Ui.Next(form);
                 Assert.Same(form.stepRawType, form.Wizard.CurrentStep);
 

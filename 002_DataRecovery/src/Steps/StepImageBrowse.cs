@@ -17,7 +17,7 @@ namespace DataRecovery.Steps
     {
         private System.ComponentModel.IContainer components;
         public Button btnBrowse;
-        public TextBox tbFolderPath;
+        public TextBox tbFilePath;
         /// <summary>
         /// Set only when the user leaves with Next and the file exists. MainForm reads it after
         /// this step's own handler has run.
@@ -28,7 +28,7 @@ namespace DataRecovery.Steps
         {
             InitializeComponent();
             btnBrowse.Click += btnBrowse_Click;
-            tbFolderPath.TextChanged += tbFolderPath_TextChanged;
+            tbFilePath.TextChanged += tbFilePath_TextChanged;
             // Subscribed here in the constructor, before MainForm adds its own handler in Init, so
             // fileName is already updated when MainForm checks it.
             BeforeStepChange += StepImageBrowse_BeforeStepChange;
@@ -42,7 +42,7 @@ namespace DataRecovery.Steps
             // The wizard buttons are shared by all steps, so their state is set again each time
             // this step is shown.
             GetWizard().wizardControl.btnBack.Enabled = true;
-            tbFolderPath_TextChanged(null, null);
+            tbFilePath_TextChanged(null, null);
             base.ShowStep();
         }
         #region Events
@@ -53,25 +53,25 @@ namespace DataRecovery.Steps
             {
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                 {
-                    tbFolderPath.Text = dlg.FileName;
+                    tbFilePath.Text = dlg.FileName;
                 }
             }
         }
 
-        private void tbFolderPath_TextChanged(object sender, EventArgs e)
+        private void tbFilePath_TextChanged(object sender, EventArgs e)
         {
             // Only checks that the text is not empty. Whether the file exists is checked when
             // leaving the step.
-            GetWizard().wizardControl.btnNext.Enabled = !String.IsNullOrEmpty(tbFolderPath.Text);
+            GetWizard().wizardControl.btnNext.Enabled = !String.IsNullOrEmpty(tbFilePath.Text);
         }
 
         private void StepImageBrowse_BeforeStepChange(ucStep step, bool next, ref bool cancel)
         {
             if (next)
             {
-                if (!string.IsNullOrEmpty(tbFolderPath.Text) && File.Exists(tbFolderPath.Text))
+                if (!string.IsNullOrEmpty(tbFilePath.Text) && File.Exists(tbFilePath.Text))
                 {
-                    fileName = tbFolderPath.Text;
+                    fileName = tbFilePath.Text;
                 }
                 else
                 {
@@ -107,7 +107,7 @@ namespace DataRecovery.Steps
         private void InitializeComponent()
         {
             this.btnBrowse = new System.Windows.Forms.Button();
-            this.tbFolderPath = new System.Windows.Forms.TextBox();
+            this.tbFilePath = new System.Windows.Forms.TextBox();
             this.SuspendLayout();
             // 
             // btnBrowse
@@ -120,19 +120,19 @@ namespace DataRecovery.Steps
             this.btnBrowse.Text = "Browse...";
             this.btnBrowse.UseVisualStyleBackColor = true;
             // 
-            // tbFolderPath
+            // tbFilePath
             // 
-            this.tbFolderPath.Location = new System.Drawing.Point(40, 40);
-            this.tbFolderPath.Name = "tbFolderPath";
-            this.tbFolderPath.Size = new System.Drawing.Size(398, 20);
-            this.tbFolderPath.TabIndex = 4;
+            this.tbFilePath.Location = new System.Drawing.Point(40, 40);
+            this.tbFilePath.Name = "tbFilePath";
+            this.tbFilePath.Size = new System.Drawing.Size(398, 20);
+            this.tbFilePath.TabIndex = 4;
             // 
             // StepImageBrowse
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.btnBrowse);
-            this.Controls.Add(this.tbFolderPath);
+            this.Controls.Add(this.tbFilePath);
             this.Name = "StepImageBrowse";
             this.Size = new System.Drawing.Size(700, 476);
             this.ResumeLayout(false);

@@ -31,7 +31,7 @@ namespace DataRecovery.Steps
 			InitializeComponent();
 
 			// The tree is built before the check handler is attached.
-			GenerateThree();
+			GenerateTree();
             checkbox.CheckStateChanged += new EventHandler<TreePathEventArgs>(Checkbox_CheckStateChanged);
             BeforeStepChange += new ucStep.BeforeStepChangeEventHandler(StepRawFileType_BeforeStepChange);
 		}
@@ -68,7 +68,7 @@ namespace DataRecovery.Steps
             }
         }
 
-        private void GenerateThree()
+        private void GenerateTree()
         {
             model = new TreeModel();
 
@@ -229,7 +229,7 @@ namespace DataRecovery.Steps
                         int id = (int)node.Tag;
                         if (list == null) list = new Dictionary<int, FileSignatures>();
 
-                        if (!list.ContainsKey(id) && SignaturesList.ContainsKey((int)id))
+                        if (!list.ContainsKey(id) && SignaturesList.ContainsKey(id))
                         {
                             list.Add(id, SignaturesList[id]);
 
