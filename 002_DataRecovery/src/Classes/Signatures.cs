@@ -26,7 +26,7 @@ namespace DataRecovery.Classes
             /// <summary>
             /// How the length is found: "=HEX" end marker, "jpg", "gif", "box", "le4@OFFSET[*N][+N]", or "" (maxSize).
             /// </summary>
-            public string length = "";
+            public string lengthRule = "";
 
             public bool Match(byte[] data, int start)
             {
@@ -51,13 +51,13 @@ namespace DataRecovery.Classes
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
-                    var f = line.Split(';');
-                    if (line.StartsWith("#") || f.Length < 8 || !wanted.Contains(f[1])) continue;
-                    list[int.Parse(f[0])] = new FileSignatures
+                    var fields = line.Split(';');
+                    if (line.StartsWith("#") || fields.Length < 8 || !wanted.Contains(fields[1])) continue;
+                    list[int.Parse(fields[0])] = new FileSignatures
                     {
-                        ID = int.Parse(f[0]), extension = f[1], filetype = f[2], Enabled = f[3] == "1",
-                        header = Enumerable.Range(0, f[4].Length / 2).Select(i => f[4][2 * i] == '?' ? -1 : Convert.ToInt32(f[4].Substring(2 * i, 2), 16)).ToArray(),
-                        headerOffset = int.Parse(f[5]), maxSize = long.Parse(f[6]), length = f[7]
+                        ID = int.Parse(fields[0]), extension = fields[1], filetype = fields[2], Enabled = fields[3] == "1",
+                        header = Enumerable.Range(0, fields[4].Length / 2).Select(i => fields[4][2 * i] == '?' ? -1 : Convert.ToInt32(fields[4].Substring(2 * i, 2), 16)).ToArray(),
+                        headerOffset = int.Parse(fields[5]), maxSize = long.Parse(fields[6]), lengthRule = fields[7]
                     };
                 }
             }

@@ -63,10 +63,10 @@ namespace Extractor.HardDrive
                     bool table = mbr[510] == 0x55 && mbr[511] == 0xAA;
                     for (int i = 0; i < 4; i++)
                     {
-                        int e = 446 + 16 * i;
-                        long lba = BitConverter.ToUInt32(mbr, e + 8), count = BitConverter.ToUInt32(mbr, e + 12);
-                        table &= (mbr[e] & 0x7F) == 0;
-                        if (mbr[e + 4] != 0 && lba > 0 && count > 0 && (lba + count) * 512 <= length)
+                        int entry = 446 + 16 * i;
+                        long lba = BitConverter.ToUInt32(mbr, entry + 8), count = BitConverter.ToUInt32(mbr, entry + 12);
+                        table &= (mbr[entry] & 0x7F) == 0;
+                        if (mbr[entry + 4] != 0 && lba > 0 && count > 0 && (lba + count) * 512 <= length)
                             parts.Add(new Drive(disk, (ulong)lba * 512, (ulong)count * 512, i + 1));
                     }
                     drives.AddRange(table && parts.Count > 0 ? parts : new List<Drive> { new Drive(disk, 0, (ulong)length, 0) });

@@ -238,9 +238,9 @@ namespace Extractor.HardDrive
             e.IsDeleted = deleted;
             e.Size = length;
             e.Extension = isFile && name.Contains(".") ? name.Substring(name.LastIndexOf('.') + 1).ToLower() : "";
-            var p = elements[parent];
-            (isFile ? p.Files : p.Folders).Add(e.FileReference);
-            if (deleted) p.Deleted.Add(e.FileReference);
+            var folder = elements[parent];
+            (isFile ? folder.Files : folder.Folders).Add(e.FileReference);
+            if (deleted) folder.Deleted.Add(e.FileReference);
             if (isFile) Files++;
             return e;
         }
@@ -290,19 +290,19 @@ namespace Extractor.HardDrive
         private long RawLength(Stream s, long p, Signatures.FileSignatures sig, out bool exact)
         {
             long limit = Math.Min(sig.maxSize, size - p), end = -1;
-            var m = Regex.Match(sig.length, @"^le(\d)@(\d+)(?:\*(\d+))?(?:\+(\d+))?$");
+            var m = Regex.Match(sig.lengthRule, @"^le(\d)@(\d+)(?:\*(\d+))?(?:\+(\d+))?$");
             if (m.Success)
             {
                 var b = new byte[8];
                 Read(s, p + int.Parse(m.Groups[2].Value), b, int.Parse(m.Groups[1].Value));
                 end = p + BitConverter.ToInt64(b, 0) * (m.Groups[3].Success ? long.Parse(m.Groups[3].Value) : 1) + (m.Groups[4].Success ? long.Parse(m.Groups[4].Value) : 0);
             }
-            else if (sig.length.StartsWith("="))
+            else if (sig.lengthRule.StartsWith("="))
             {
-                var hex = sig.length.Substring(1);
+                var hex = sig.lengthRule.Substring(1);
                 end = Find(s, p + sig.headerOffset + sig.header.Length, p + limit, Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(2 * i, 2), 16)).ToArray());
             }
-            else if (sig.length == "jpg")
+            else if (sig.lengthRule == "jpg")
             {
                 // Segments are skipped by their lengths up to the scan, so an end marker in a
                 // thumbnail does not count.
@@ -311,8 +311,8 @@ namespace Extractor.HardDrive
                 while (q < p + limit && Read(s, q, b, 4) == 4 && b[0] == 0xFF && b[1] != 0xDA) q += 2 + (b[2] << 8 | b[3]);
                 end = Find(s, q, p + limit, new byte[] { 0xFF, 0xD9 });
             }
-            else if (sig.length == "gif") end = GifEnd(s, p);
-            else if (sig.length == "box") end = BoxEnd(s, p, p + limit);
+            else if (sig.lengthRule == "gif") end = GifEnd(s, p);
+            else if (sig.lengthRule == "box") end = BoxEnd(s, p, p + limit);
             exact = end > p && end - p <= limit;
             return exact ? end - p : limit;
         }

@@ -23,9 +23,8 @@ namespace DataRecovery.Steps
         public override void ShowStep()
         {
             base.ShowStep();
-            var fileSystem = drive.fileSystem;
             lblScan.Text = "Scanning " + drive.GetDriveName() + "...";
-            RunScan(fileSystem.FastScan);
+            RunScan(drive.fileSystem.FastScan);
         }
 
         protected override void ScanDone()

@@ -108,7 +108,7 @@ namespace DataRecovery.Forms.Recovery
             worker.RunWorkerCompleted += (s, e) =>
             {
                 pbProgress.Value = 100;
-                btnClose.Text = "Close";
+                btnClose.Text = CommonLibrary.Strings.BUTTON_CLOSE;
             };
             FormClosing += (s, e) => e.Cancel = worker.IsBusy;
             Shown += (s, e) => worker.RunWorkerAsync();
